@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BraveRen.DataModels;
 using System.Runtime.InteropServices;
-using BraveRen.Objects;
 
 namespace BraveRen
 {

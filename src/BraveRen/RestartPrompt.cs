@@ -1,4 +1,3 @@
-using BraveRen.Objects;
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;

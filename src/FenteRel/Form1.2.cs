@@ -1,6 +1,7 @@
 using Google.Apis.Auth;
 using System;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Security;
@@ -19,7 +20,6 @@ using PersonalCloudContoller_Standard;
 using PersonalCloudController_Standard;
 using RemoteDesktopClient;
 using static PersonalCloudContoller_Standard.Enums;
-using RemoteDesktopController;
 using System.Reflection;
 using System.ServiceProcess;
 
@@ -39,6 +39,7 @@ namespace FenteRel
         private delegate void UpdateUIMStringParamDelegate(string[] msg);
         private delegate void UpdateUIDisplayNameParamDelegate(UpdateDisplayNameEventArgs msg);
         private delegate void UpdateUIDelegateParamCustom1(NotRegisteredEventArgs notRegisteredEventArgs);
+        private delegate void UpdateUIViewTypeDelegate(ViewType viewType);
 
         private async Task RegisterWithGoogle(string googleAuthToken)
         {
@@ -419,6 +420,19 @@ namespace FenteRel
                 
 
             }
+        }
+
+        private string GetLocalIpAddress()
+        {
+            if (string.IsNullOrEmpty(_localIp))
+            {
+                _localIp = NetworkInterface.GetAllNetworkInterfaces()
+                    .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                    .SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                    .Select(a => a.Address)
+                    .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "127.0.0.1";
+            }
+            return _localIp;
         }
     }
 }

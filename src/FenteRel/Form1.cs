@@ -11,7 +11,6 @@ using System.Linq;
 using System.Management;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
-using ManagedBlueTommy.Browser;
 using System.Net;
 using System.Net.Sockets;
 using PersonalCloudController_Standard.Http;
@@ -21,6 +20,8 @@ using SoltaroControllerLiberary.InterfaceAppServiceMessage;
 using SoltaroAgentAutoUpdater;
 using log4net;
 using Renci.SshNet;
+using BraveRen;
+using static PersonalCloudContoller_Standard.Enums;
 
 namespace FenteRel
 {
@@ -47,7 +48,6 @@ namespace FenteRel
         private string _otp;
         private LocalPathMapping _localPathMapping;
         private ProxySettings _proxySettings;
-        private SendErrorReport _sendErrorReport;
         private string _userName;
         private string _email;
         private CancellationTokenSource _signInRquestCancellationTokenSource;
@@ -254,7 +254,7 @@ namespace FenteRel
             // this cast throw and abort construction.
             _firstTimeBeingAccess = (string)_key.GetValue("accessAck", "1") == "1";
 
-            _controller = new IASCommunicationClient();
+            _controller = new IASCommunicationClient(_configurations.ServicePort ?? 48100);
             _controller.LicStatus += _controller_LicStatus;
             _controller.AccessEnabledEvent += _controller_AccessEnabledEvent;
             _controller.AccessDisabledEvent += _controller_AccessDisabledEvent;
@@ -277,7 +277,7 @@ namespace FenteRel
             bool isDev = _key.GetValue("is_dev", "1000").ToString() == "1001";
             Log.Info("initialize api helper|IsDev:" + isDev);
             _apiHelper = new APIServerHelper(_cancellationTokenSource,
-                isDev ? "https://rd-api.dev-host.example" : "https://api.prod-host.example");
+                _configurations.ApiServer ?? (isDev ? "https://rd-api.dev-host.example" : "https://api.prod-host.example"));
             // This setting is process-wide and applies to HTTPS connections opened after this
             // line, including those of the update check started below.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -337,9 +337,9 @@ namespace FenteRel
             // Version.Parse throws on a malformed version string, which would abort construction
             // of the form.
             _autoUpdater = new AutoUpdater(Version.Parse(PersonalCloudContoller_Standard.VersionInfo.Ver), 3000,
-                isDev
+                _configurations.UpdateConfigUrl ?? (isDev
                     ? "https://rd-app.dev-host.example/downloads/win/rdautoupdater.config"
-                    : "https://app.prod-host.example/downloads/win/rdautoupdater.config",
+                    : "https://app.prod-host.example/downloads/win/rdautoupdater.config"),
                 "remotedesktop-agent-AutoUpdate-App.exe", "RemoteDesktop_Agent_Installer.exe", GetWebProxy(), false);
             _autoUpdater.ClosingApplication += _autoUpdater_ClosingApplication;
             _autoUpdater.DownloadCompleted += _autoUpdater_DownloadCompleted;
@@ -847,6 +847,204 @@ namespace FenteRel
                 this.Invoke(new UpdateUIStringParamDelegate(Controller_UnEnrolled), e);
             else
                 Controller_UnEnrolled(e);
+        }
+        private void Controller_Registered(object sender, EventArgs e)
+        {
+            Log.Info("Registered");
+            _registered = true;
+            HideBusy();
+            SetDisplay(ViewType.Connected);
+        }
+
+        private void Controller_NotRegistered(object sender, NotRegisteredEventArgs e)
+        {
+            Controller_NotRegistered(e);
+        }
+
+        private void Controller_NotRegistered(NotRegisteredEventArgs e)
+        {
+            if (this.InvokeRequired)
+            {
+                Invoke(new UpdateUIDelegateParamCustom1(Controller_NotRegistered), e);
+                return;
+            }
+            Log.Info("NotRegistered|" + e.Reason + "|Unenrolled:" + e.Unenrolled);
+            if (e.Unenrolled)
+                ClearRegistration();
+            _registered = false;
+            HideBusy();
+            UpdateStatus(e.Reason);
+            SetDisplay(ViewType.Login);
+        }
+
+        private void Controller_UnEnrolled(string e)
+        {
+            Controller_NotRegistered(new NotRegisteredEventArgs(e, true));
+        }
+
+        /// <summary>
+        /// Clears the registration kept in the key, as the sign-in failure paths do.
+        /// </summary>
+        private void ClearRegistration()
+        {
+            _key.SetValue("agt", "");
+            _key.SetValue("agun", "");
+            _key.SetValue("email", "");
+            _key.SetValue("isr", "0"); //is registered
+            _agt = "";
+            _registered = false;
+        }
+
+        private void SetDisplay(ViewType viewType)
+        {
+            if (this.InvokeRequired)
+            {
+                Invoke(new UpdateUIViewTypeDelegate(SetDisplay), viewType);
+                return;
+            }
+            Log.Info("SetDisplay|" + viewType);
+            _lastDisplay = (int)viewType;
+            pnlLogin.Visible = viewType == ViewType.Login;
+            pnlLoginSSO.Visible = viewType == ViewType.LoginSSO;
+            pnlConnectionStatus.Visible = viewType == ViewType.Connecting;
+            pnlConnected.Visible = viewType == ViewType.Connected;
+        }
+
+        private void ShowBusy()
+        {
+            if (this.InvokeRequired)
+            {
+                Invoke(new UpdateUIDelegate(ShowBusy));
+                return;
+            }
+            pnlGLoading.Visible = true;
+            pnlGLoading.BringToFront();
+        }
+
+        private void HideBusy()
+        {
+            if (this.InvokeRequired)
+            {
+                Invoke(new UpdateUIDelegate(HideBusy));
+                return;
+            }
+            pnlGLoading.Visible = false;
+        }
+
+        /// <summary>
+        /// Brings the sign-in view back after a failed sign-in, so the user can retry.
+        /// </summary>
+        private void BringInViewConnect(bool bringIn)
+        {
+            HideBusy();
+            lbCancelRegisterRequest.Visible = false;
+            if (bringIn)
+                SetDisplay(ViewType.Login);
+        }
+
+        private void UpdateStatus(string msg)
+        {
+            lblLoginFailedError.Text = msg;
+            pnlLoginFailed.Visible = !string.IsNullOrEmpty(msg);
+        }
+
+        private void UpdateStatusSSO(string msg)
+        {
+            lblLoginFailedErrorSSO.Text = msg;
+            pnlErrorLoginSSO.Visible = !string.IsNullOrEmpty(msg);
+        }
+
+        /// <summary>
+        /// Starts the agent service when it is stopped. It also runs directly with null event
+        /// arguments after the update check.
+        /// </summary>
+        private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                using (var service = new ServiceController(RemotedesktopAgentService))
+                {
+                    if (service.Status == ServiceControllerStatus.Stopped)
+                    {
+                        Log.Info("Service|Starting");
+                        service.Start();
+                        service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Service|StartFailed|" + ex.GetType().Name + "|" + ex.Message);
+            }
+        }
+
+        private void StopService()
+        {
+            using (var service = new ServiceController(RemotedesktopAgentService))
+            {
+                if (service.Status == ServiceControllerStatus.Running)
+                {
+                    Log.Info("Service|Stopping");
+                    service.Stop();
+                    service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
+                }
+            }
+        }
+
+        private string GetMachineName()
+        {
+            return _machineName;
+        }
+
+        /// <summary>
+        /// The proxy kept in the agent's key, or null when none is set.
+        /// </summary>
+        private IWebProxy GetWebProxy()
+        {
+            string address = _key.GetValue("proxy_address", "").ToString();
+            if (string.IsNullOrWhiteSpace(address))
+                return null;
+            int port;
+            return int.TryParse(_key.GetValue("proxy_port", "").ToString(), out port)
+                ? new WebProxy(address, port)
+                : new WebProxy(address);
+        }
+
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing the window hides it to the tray; only Exit ends the agent.
+            if (!_exitRequested)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
+
+        private void Tsm_open_Click(object sender, EventArgs e)
+        {
+            Show();
+            WindowState = FormWindowState.Normal;
+            Activate();
+        }
+
+        private void ExitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            AutoUpdater_ApplicationExitEvent();
+        }
+
+        private void Controller_BeingAccessed(object sender, BeingAccessEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void Controller_NotBeingAccessed(object sender, BeingAccessEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void ProcessTrial(LicInfoEventArgs e)
+        {
+            throw new NotImplementedException();
         }
         #endregion
 

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace RemoteDesktopClient
+{
+    public class ProxySettings : Form
+    {
+    }
+}
