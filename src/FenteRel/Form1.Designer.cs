@@ -132,7 +132,6 @@ namespace FenteRel
             // 
             this.btnPathSettings.BackColor = Color.FromArgb(20, 148, 206);
             this.btnPathSettings.FlatStyle = FlatStyle.Flat;
-            this.btnPathSettings.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnPathSettings.ForeColor = Color.White;
             this.btnPathSettings.Location = new Point(228, 12);
             this.btnPathSettings.Size = new Size(55, 26);
@@ -144,7 +143,6 @@ namespace FenteRel
             // 
             this.btnProxySettings.BackColor = Color.FromArgb(20, 148, 206);
             this.btnProxySettings.FlatStyle = FlatStyle.Flat;
-            this.btnProxySettings.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnProxySettings.ForeColor = Color.White;
             this.btnProxySettings.Location = new Point(287, 12);
             this.btnProxySettings.Size = new Size(55, 26);
@@ -180,7 +178,6 @@ namespace FenteRel
             // label1
             // 
             this.label1.Font = new Font("Segoe UI", 14F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = Color.FromArgb(64, 64, 64);
             this.label1.Location = new Point(22, 15);
             this.label1.Size = new Size(300, 30);
             this.label1.Text = "Sign in to RemoteDesktop";
@@ -204,7 +201,6 @@ namespace FenteRel
             // 
             // label18
             // 
-            this.label18.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.label18.ForeColor = Color.FromArgb(232, 17, 35);
             this.label18.Location = new Point(0, 0);
             this.label18.Size = new Size(300, 20);
@@ -230,7 +226,6 @@ namespace FenteRel
             // 
             // label19
             // 
-            this.label19.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.label19.ForeColor = Color.FromArgb(232, 17, 35);
             this.label19.Location = new Point(0, 0);
             this.label19.Size = new Size(300, 20);
@@ -259,7 +254,6 @@ namespace FenteRel
             // 
             // lblLoginFailedError
             // 
-            this.lblLoginFailedError.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lblLoginFailedError.ForeColor = Color.FromArgb(232, 17, 35);
             this.lblLoginFailedError.Location = new Point(0, 0);
             this.lblLoginFailedError.Size = new Size(300, 40);
@@ -270,7 +264,6 @@ namespace FenteRel
             // 
             this.btnLogin.BackColor = Color.FromArgb(0, 113, 188);
             this.btnLogin.FlatStyle = FlatStyle.Flat;
-            this.btnLogin.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnLogin.ForeColor = Color.White;
             this.btnLogin.Location = new Point(0, 45);
             this.btnLogin.Size = new Size(300, 34);
@@ -280,8 +273,6 @@ namespace FenteRel
             // 
             // label14
             // 
-            this.label14.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label14.ForeColor = Color.FromArgb(64, 64, 64);
             this.label14.Location = new Point(0, 85);
             this.label14.Size = new Size(300, 22);
             this.label14.Text = "or";
@@ -292,7 +283,6 @@ namespace FenteRel
             // 
             this.btnSignInWithGoogle.BackColor = Color.White;
             this.btnSignInWithGoogle.FlatStyle = FlatStyle.Flat;
-            this.btnSignInWithGoogle.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnSignInWithGoogle.ForeColor = Color.FromArgb(64, 64, 64);
             this.btnSignInWithGoogle.Location = new Point(0, 112);
             this.btnSignInWithGoogle.Size = new Size(300, 34);
@@ -304,7 +294,6 @@ namespace FenteRel
             // 
             this.btnSignInWithApple.BackColor = Color.Black;
             this.btnSignInWithApple.FlatStyle = FlatStyle.Flat;
-            this.btnSignInWithApple.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnSignInWithApple.ForeColor = Color.White;
             this.btnSignInWithApple.Location = new Point(0, 152);
             this.btnSignInWithApple.Size = new Size(300, 34);
@@ -316,7 +305,6 @@ namespace FenteRel
             // 
             this.btnSSOSign.BackColor = Color.White;
             this.btnSSOSign.FlatStyle = FlatStyle.Flat;
-            this.btnSSOSign.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnSSOSign.ForeColor = Color.FromArgb(64, 64, 64);
             this.btnSSOSign.Location = new Point(0, 192);
             this.btnSSOSign.Size = new Size(300, 34);
@@ -339,7 +327,6 @@ namespace FenteRel
             // label12
             // 
             this.label12.Font = new Font("Segoe UI", 14F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label12.ForeColor = Color.FromArgb(64, 64, 64);
             this.label12.Location = new Point(22, 15);
             this.label12.Size = new Size(300, 30);
             this.label12.Text = "Sign in with SSO";
@@ -362,7 +349,6 @@ namespace FenteRel
             // 
             // label23
             // 
-            this.label23.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.label23.ForeColor = Color.FromArgb(232, 17, 35);
             this.label23.Location = new Point(0, 0);
             this.label23.Size = new Size(300, 20);
@@ -379,7 +365,6 @@ namespace FenteRel
             // 
             // lblLoginFailedErrorSSO
             // 
-            this.lblLoginFailedErrorSSO.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lblLoginFailedErrorSSO.ForeColor = Color.FromArgb(232, 17, 35);
             this.lblLoginFailedErrorSSO.Location = new Point(0, 0);
             this.lblLoginFailedErrorSSO.Size = new Size(300, 40);
@@ -390,7 +375,6 @@ namespace FenteRel
             // 
             this.btnSSOLogin.BackColor = Color.FromArgb(0, 113, 188);
             this.btnSSOLogin.FlatStyle = FlatStyle.Flat;
-            this.btnSSOLogin.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnSSOLogin.ForeColor = Color.White;
             this.btnSSOLogin.Location = new Point(25, 160);
             this.btnSSOLogin.Size = new Size(300, 34);
@@ -409,7 +393,6 @@ namespace FenteRel
             // label13
             // 
             this.label13.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label13.ForeColor = Color.FromArgb(64, 64, 64);
             this.label13.Location = new Point(22, 180);
             this.label13.Size = new Size(305, 60);
             this.label13.Text = "Connecting to the RemoteDesktop service...";
@@ -431,7 +414,6 @@ namespace FenteRel
             // lblMachineName
             // 
             this.lblMachineName.Font = new Font("Segoe UI", 14F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.lblMachineName.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblMachineName.Location = new Point(22, 40);
             this.lblMachineName.Size = new Size(305, 30);
             this.lblMachineName.Text = "";
@@ -439,8 +421,6 @@ namespace FenteRel
             // 
             // lblEmailAddress
             // 
-            this.lblEmailAddress.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lblEmailAddress.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblEmailAddress.Location = new Point(22, 75);
             this.lblEmailAddress.Size = new Size(305, 22);
             this.lblEmailAddress.Text = "";
@@ -449,7 +429,6 @@ namespace FenteRel
             // lblReadyToConnectStatus
             // 
             this.lblReadyToConnectStatus.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lblReadyToConnectStatus.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblReadyToConnectStatus.Image = global::FenteRel_Temp.Properties.Resources.Ellipse_1;
             this.lblReadyToConnectStatus.ImageAlign = ContentAlignment.MiddleLeft;
             this.lblReadyToConnectStatus.Location = new Point(22, 120);
@@ -460,8 +439,6 @@ namespace FenteRel
             // 
             // label8
             // 
-            this.label8.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label8.ForeColor = Color.FromArgb(64, 64, 64);
             this.label8.Location = new Point(22, 160);
             this.label8.Size = new Size(305, 40);
             this.label8.Text = "Your computer is enabled for secure remote access";
@@ -472,7 +449,6 @@ namespace FenteRel
             this.rbEnableDisableAccess.Appearance = Appearance.Button;
             this.rbEnableDisableAccess.BackColor = Color.FromArgb(0, 113, 188);
             this.rbEnableDisableAccess.FlatStyle = FlatStyle.Flat;
-            this.rbEnableDisableAccess.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.rbEnableDisableAccess.ForeColor = Color.White;
             this.rbEnableDisableAccess.Location = new Point(22, 215);
             this.rbEnableDisableAccess.Size = new Size(305, 34);
@@ -483,7 +459,6 @@ namespace FenteRel
             // 
             // lbCancelRegisterRequest
             // 
-            this.lbCancelRegisterRequest.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lbCancelRegisterRequest.Location = new Point(25, 420);
             this.lbCancelRegisterRequest.Size = new Size(300, 22);
             this.lbCancelRegisterRequest.TabStop = true;
@@ -531,8 +506,6 @@ namespace FenteRel
             // 
             // lblUpdateStatus
             // 
-            this.lblUpdateStatus.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lblUpdateStatus.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblUpdateStatus.Location = new Point(42, 10);
             this.lblUpdateStatus.Size = new Size(300, 30);
             this.lblUpdateStatus.Text = "";
@@ -553,8 +526,6 @@ namespace FenteRel
             // 
             // label4
             // 
-            this.label4.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.label4.ForeColor = Color.FromArgb(64, 64, 64);
             this.label4.Location = new Point(12, 8);
             this.label4.Size = new Size(325, 36);
             this.label4.Text = "A new version of RemoteDesktop Agent is available.";
@@ -564,7 +535,6 @@ namespace FenteRel
             // 
             this.btnUpdate.BackColor = Color.FromArgb(0, 113, 188);
             this.btnUpdate.FlatStyle = FlatStyle.Flat;
-            this.btnUpdate.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnUpdate.ForeColor = Color.White;
             this.btnUpdate.Location = new Point(12, 48);
             this.btnUpdate.Size = new Size(150, 30);
@@ -576,7 +546,6 @@ namespace FenteRel
             // 
             this.btnRemindLater.BackColor = Color.White;
             this.btnRemindLater.FlatStyle = FlatStyle.Flat;
-            this.btnRemindLater.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnRemindLater.ForeColor = Color.FromArgb(64, 64, 64);
             this.btnRemindLater.Location = new Point(175, 48);
             this.btnRemindLater.Size = new Size(160, 30);
@@ -597,8 +566,6 @@ namespace FenteRel
             // 
             // lblLicExpireMsg
             // 
-            this.lblLicExpireMsg.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lblLicExpireMsg.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblLicExpireMsg.Location = new Point(12, 8);
             this.lblLicExpireMsg.Size = new Size(325, 40);
             this.lblLicExpireMsg.Text = "";
@@ -607,7 +574,6 @@ namespace FenteRel
             // lblLicRemainingDays
             // 
             this.lblLicRemainingDays.Font = new Font("Segoe UI", 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.lblLicRemainingDays.ForeColor = Color.FromArgb(64, 64, 64);
             this.lblLicRemainingDays.Location = new Point(12, 50);
             this.lblLicRemainingDays.Size = new Size(325, 30);
             this.lblLicRemainingDays.Text = "";
@@ -628,31 +594,26 @@ namespace FenteRel
             this.logoutToolStripMenuItem1,
             this.toolStripMenuItem5});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
-            this.contextMenuStrip1.Size = new Size(190, 92);
             // 
             // tsm_open
             // 
             this.tsm_open.Name = "tsm_open";
-            this.tsm_open.Size = new Size(189, 22);
             this.tsm_open.Text = "Open";
             this.tsm_open.Click += new EventHandler(this.Tsm_open_Click);
             // 
             // tsmPauseAccess
             // 
             this.tsmPauseAccess.Name = "tsmPauseAccess";
-            this.tsmPauseAccess.Size = new Size(189, 22);
             this.tsmPauseAccess.Text = "Disable Remote Access";
             // 
             // logoutToolStripMenuItem1
             // 
             this.logoutToolStripMenuItem1.Name = "logoutToolStripMenuItem1";
-            this.logoutToolStripMenuItem1.Size = new Size(189, 22);
             this.logoutToolStripMenuItem1.Text = "Sign out";
             // 
             // toolStripMenuItem5
             // 
             this.toolStripMenuItem5.Name = "toolStripMenuItem5";
-            this.toolStripMenuItem5.Size = new Size(189, 22);
             this.toolStripMenuItem5.Text = "Exit";
             this.toolStripMenuItem5.Click += new EventHandler(this.ExitToolStripMenuItem_Click);
             // 
@@ -666,6 +627,8 @@ namespace FenteRel
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.White;
             this.ClientSize = new Size(349, 561);
+            this.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.ForeColor = Color.FromArgb(64, 64, 64);
             this.Controls.Add(this.pnlHeader);
             this.Controls.Add(this.pnlViewPlaceHolder);
             this.Controls.Add(this.pnlUpgrading);
