@@ -111,7 +111,7 @@ namespace FenteRel
             // 
             // label2
             // 
-            this.label2.Font = new Font("Segoe UI", 11.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.label2.Font = new Font("Segoe UI", 10F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             this.label2.ForeColor = Color.White;
             this.label2.Location = new Point(10, 14);
             this.label2.Size = new Size(160, 22);
@@ -623,8 +623,7 @@ namespace FenteRel
             // 
             // Form1
             // 
-            this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = AutoScaleMode.Font;
+            this.AutoScaleMode = AutoScaleMode.None;
             this.BackColor = Color.White;
             this.ClientSize = new Size(349, 561);
             this.Font = new Font("Segoe UI", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
