@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Web;
 using Newtonsoft.Json;
 
 namespace Stubs
@@ -90,9 +89,15 @@ namespace Stubs
         {
             string path = request.Url.AbsolutePath;
             NameValueCollection query = request.QueryString;
-            NameValueCollection form = request.HasEntityBody
-                ? HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd())
-                : new NameValueCollection();
+            var form = new NameValueCollection();
+            if (request.HasEntityBody)
+            {
+                foreach (string pair in new StreamReader(request.InputStream).ReadToEnd().Split('&'))
+                {
+                    string[] parts = pair.Split('=');
+                    form[Unescape(parts[0])] = parts.Length > 1 ? Unescape(parts[1]) : "";
+                }
+            }
             Console.WriteLine("api: " + request.HttpMethod + " " + path);
 
             switch (path)
@@ -101,7 +106,7 @@ namespace Stubs
                     string cookie = Guid.NewGuid().ToString("N");
                     _cookies.Add(cookie);
                     response.Headers.Add("Set-Cookie", "challenge=" + cookie + "; path=/");
-                    Json(response, new { resp_code = 200, flag = "" });
+                    Json(response, new { resp_code = 200, resp_msg = "" });
                     return;
                 case "/api/agent/register":
                     Json(response, RegisterWithPassword(form, request.Headers["Cookie"]));
@@ -117,7 +122,7 @@ namespace Stubs
                     return;
                 case "/oauth/google/authorize":
                     // Signs in as the first account of the users file.
-                    Redirect(response, query["redirect_uri"], "code=" + Issue(_users.Keys.First()) + "&state=" + HttpUtility.UrlEncode(query["state"]));
+                    Redirect(response, query["redirect_uri"], "code=" + Issue(_users.Keys.First()) + "&state=" + Uri.EscapeDataString(query["state"] ?? ""));
                     return;
                 case "/oauth/google/token":
                     string email = Take(form["code"]);
@@ -137,7 +142,7 @@ namespace Stubs
                 case "/signin/sso":
                     Redirect(response, query["redirect_uri"], _users.ContainsKey(query["email"] ?? "")
                         ? "token=" + Issue(query["email"])
-                        : "error=" + HttpUtility.UrlEncode("No single sign-on account for " + query["email"]));
+                        : "error=" + Uri.EscapeDataString("No single sign-on account for " + query["email"]));
                     return;
             }
 
@@ -213,6 +218,11 @@ namespace Stubs
                 return null;
             _tokens.Remove(token);
             return email;
+        }
+
+        private static string Unescape(string value)
+        {
+            return Uri.UnescapeDataString(value.Replace('+', ' '));
         }
 
         private static void Redirect(HttpListenerResponse response, string address, string parameters)

@@ -1,5 +1,9 @@
 using Google.Apis.Auth;
 using System;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using System.Drawing;
+using System.Threading;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
@@ -15,6 +19,9 @@ using System.Windows.Forms;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Auth.OAuth2.Flows;
 using Google.Apis.Auth.OAuth2.Requests;
+using Google.Apis.Auth.OAuth2.Responses;
+using BraveRen;
+using PersonalCloudController_Standard.Http;
 using log4net;
 using PersonalCloudContoller_Standard;
 using PersonalCloudController_Standard;
@@ -40,6 +47,7 @@ namespace FenteRel
         private delegate void UpdateUIDisplayNameParamDelegate(UpdateDisplayNameEventArgs msg);
         private delegate void UpdateUIDelegateParamCustom1(NotRegisteredEventArgs notRegisteredEventArgs);
         private delegate void UpdateUIViewTypeDelegate(ViewType viewType);
+        private delegate void UpdateUILicInfoDelegate(LicInfoEventArgs licInfo);
 
         private async Task RegisterWithGoogle(string googleAuthToken)
         {
@@ -420,6 +428,136 @@ namespace FenteRel
                 
 
             }
+        }
+
+        private async void BtnLogin_Click(object sender, EventArgs e)
+        {
+            pnlEmptyEmailError.Visible = usernameFieldControl1.Value == "";
+            pnlEmptyPasswordField.Visible = usernameFieldControl2.Value == "";
+            if (pnlEmptyPasswordField.Visible)
+                pnlRememberPanel.Location = new Point(pnlRememberPanel.Location.X, pnlEmptyPasswordField.Bottom + 3);
+            if (pnlEmptyEmailError.Visible || pnlEmptyPasswordField.Visible)
+                return;
+
+            UpdateStatus("");
+            ShowBusy();
+            await Register(usernameFieldControl1.Value, usernameFieldControl2.Value, _otp);
+            // A login challenge that does not pass shows its flag and leaves the busy panel up.
+            if (!_registered)
+                HideBusy();
+        }
+
+        private void BtnSignInWithGoogle_Click(object sender, EventArgs e)
+        {
+            var flow = new AuthorizationCodeFlow(new AuthorizationCodeFlow.Initializer(
+                _configurations.GoogleAuthUrl ?? GoogleAuthConsts.OidcAuthorizationUrl,
+                _configurations.GoogleTokenUrl ?? GoogleAuthConsts.OidcTokenUrl)
+            {
+                ClientSecrets = new ClientSecrets { ClientId = _configurations.GoogleClientId ?? "remotedesktop-agent.apps.googleusercontent.com" },
+                Scopes = new[] { "openid", "email" }
+            });
+            string redirectUri = null;
+            redirectUri = StartWebSignIn(async query =>
+            {
+                try
+                {
+                    TokenResponse token = await flow.ExchangeCodeForTokenAsync("user", query["code"], redirectUri, _signInRquestCancellationTokenSource.Token);
+                    EndWebSignIn();
+                    await RegisterWithGoogle(token.IdToken);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error("RegisterWithGoogle|Failed|" + ex.Message, ex);
+                    EndWebSignIn();
+                    UpdateStatus(ex.Message);
+                    BringInViewConnect(true);
+                }
+            });
+            OpenBrowser(flow.CreateAuthorizationCodeRequest(redirectUri).Build().AbsoluteUri);
+        }
+
+        private void BtnSignInWithApple_Click(object sender, EventArgs e)
+        {
+            Guid uid = Guid.NewGuid();
+            string redirectUri = StartWebSignIn(async query =>
+            {
+                EndWebSignIn();
+                await RegisterWithApple(uid, query["ctoken"]);
+            });
+            OpenBrowser(_apiHelper.AppleSignInUrl(uid, redirectUri));
+        }
+
+        private void BtnSSOSign_Click(object sender, EventArgs e)
+        {
+            SetDisplay(ViewType.LoginSSO);
+        }
+
+        private void BtnSSOLogin_Click(object sender, EventArgs e)
+        {
+            string email = usernameFieldControlSSO.Value;
+            pnlEmptyEmailAddressSSO.Visible = email == "";
+            if (email == "")
+                return;
+
+            UpdateStatusSSO("");
+            string redirectUri = StartWebSignIn(query => _controller_SSORequestReceived(query["token"], query["error"]));
+            OpenBrowser(_apiHelper.SSOSignInUrl(email, redirectUri));
+        }
+
+        private void LbCancelRegisterRequest_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Log.Info("SignIn|Cancelled");
+            _signInRquestCancellationTokenSource?.Cancel();
+            EndWebSignIn();
+            HideBusy();
+            SetDisplay(ViewType.Login);
+        }
+
+        /// <summary>
+        /// Starts the local web server that receives a web sign-in's callback, and returns its
+        /// address. The cancel link shows until the sign-in ends.
+        /// </summary>
+        private string StartWebSignIn(Action<NameValueCollection> callback)
+        {
+            _signInRquestCancellationTokenSource = new CancellationTokenSource();
+            _webServer?.StopWebServer();
+            _webServer = new WebService(callback);
+            lbCancelRegisterRequest.Visible = true;
+            lbCancelRegisterRequest.BringToFront();
+            return _webServer.StartWebServer();
+        }
+
+        private void EndWebSignIn()
+        {
+            lbCancelRegisterRequest.Visible = false;
+            _webServer?.StopWebServer();
+        }
+
+        private void OpenBrowser(string address)
+        {
+            Log.Info("Browser|Open|" + address);
+            try
+            {
+                Process.Start(address);
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Browser|OpenFailed|" + ex.Message + "|" + address);
+            }
+        }
+
+        private void LogoutToolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            Tsm_open_Click(sender, e);
+            using (var confirmation = new SignOutConfirmation(this, "Sign out",
+                       "Do you want to sign out of RemoteDesktop Agent on this computer?", "Sign out", "Cancel"))
+            {
+                if (confirmation.ShowDialog(this) != DialogResult.OK)
+                    return;
+            }
+            Log.Info("SignOut");
+            ClearRegistration();
+            SetDisplay(ViewType.Login);
         }
 
         private string GetLocalIpAddress()

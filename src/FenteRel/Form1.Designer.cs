@@ -138,6 +138,7 @@ namespace FenteRel
             this.btnPathSettings.Text = "Paths";
             this.btnPathSettings.UseVisualStyleBackColor = false;
             this.btnPathSettings.Name = "btnPathSettings";
+            this.btnPathSettings.Click += new EventHandler(this.BtnPathSettings_Click);
             // 
             // btnProxySettings
             // 
@@ -270,6 +271,7 @@ namespace FenteRel
             this.btnLogin.Text = "Sign in";
             this.btnLogin.UseVisualStyleBackColor = false;
             this.btnLogin.Name = "btnLogin";
+            this.btnLogin.Click += new EventHandler(this.BtnLogin_Click);
             // 
             // label14
             // 
@@ -289,6 +291,7 @@ namespace FenteRel
             this.btnSignInWithGoogle.Text = "Sign in with Google";
             this.btnSignInWithGoogle.UseVisualStyleBackColor = false;
             this.btnSignInWithGoogle.Name = "btnSignInWithGoogle";
+            this.btnSignInWithGoogle.Click += new EventHandler(this.BtnSignInWithGoogle_Click);
             // 
             // btnSignInWithApple
             // 
@@ -300,6 +303,7 @@ namespace FenteRel
             this.btnSignInWithApple.Text = "Sign in with Apple";
             this.btnSignInWithApple.UseVisualStyleBackColor = false;
             this.btnSignInWithApple.Name = "btnSignInWithApple";
+            this.btnSignInWithApple.Click += new EventHandler(this.BtnSignInWithApple_Click);
             // 
             // btnSSOSign
             // 
@@ -311,6 +315,7 @@ namespace FenteRel
             this.btnSSOSign.Text = "Sign in with SSO";
             this.btnSSOSign.UseVisualStyleBackColor = false;
             this.btnSSOSign.Name = "btnSSOSign";
+            this.btnSSOSign.Click += new EventHandler(this.BtnSSOSign_Click);
             // 
             // pnlLoginSSO
             // 
@@ -381,6 +386,7 @@ namespace FenteRel
             this.btnSSOLogin.Text = "Continue";
             this.btnSSOLogin.UseVisualStyleBackColor = false;
             this.btnSSOLogin.Name = "btnSSOLogin";
+            this.btnSSOLogin.Click += new EventHandler(this.BtnSSOLogin_Click);
             // 
             // pnlConnectionStatus
             // 
@@ -447,6 +453,7 @@ namespace FenteRel
             // rbEnableDisableAccess
             // 
             this.rbEnableDisableAccess.Appearance = Appearance.Button;
+            this.rbEnableDisableAccess.AutoCheck = false;
             this.rbEnableDisableAccess.BackColor = Color.FromArgb(0, 113, 188);
             this.rbEnableDisableAccess.FlatStyle = FlatStyle.Flat;
             this.rbEnableDisableAccess.ForeColor = Color.White;
@@ -456,6 +463,7 @@ namespace FenteRel
             this.rbEnableDisableAccess.TextAlign = ContentAlignment.MiddleCenter;
             this.rbEnableDisableAccess.UseVisualStyleBackColor = false;
             this.rbEnableDisableAccess.Name = "rbEnableDisableAccess";
+            this.rbEnableDisableAccess.Click += new EventHandler(this.EnableDisableAccess_Click);
             // 
             // lbCancelRegisterRequest
             // 
@@ -466,6 +474,7 @@ namespace FenteRel
             this.lbCancelRegisterRequest.TextAlign = ContentAlignment.MiddleCenter;
             this.lbCancelRegisterRequest.Visible = false;
             this.lbCancelRegisterRequest.Name = "lbCancelRegisterRequest";
+            this.lbCancelRegisterRequest.LinkClicked += new LinkLabelLinkClickedEventHandler(this.LbCancelRegisterRequest_LinkClicked);
             // 
             // pnlGLoading
             // 
@@ -605,11 +614,13 @@ namespace FenteRel
             // 
             this.tsmPauseAccess.Name = "tsmPauseAccess";
             this.tsmPauseAccess.Text = "Disable Remote Access";
+            this.tsmPauseAccess.Click += new EventHandler(this.EnableDisableAccess_Click);
             // 
             // logoutToolStripMenuItem1
             // 
             this.logoutToolStripMenuItem1.Name = "logoutToolStripMenuItem1";
             this.logoutToolStripMenuItem1.Text = "Sign out";
+            this.logoutToolStripMenuItem1.Click += new EventHandler(this.LogoutToolStripMenuItem1_Click);
             // 
             // toolStripMenuItem5
             // 

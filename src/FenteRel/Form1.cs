@@ -268,6 +268,7 @@ namespace FenteRel
             _controller.DisconnectedWithService += _controller_DisconnectedWithService;
             _controller.ConnectedWithService += _controller_ConnectedWithService;
             _controller.OnRestartRequested += _controller_OnRestartRequested;
+            _controller.FailedToStart += _controller_FailedToStart;
             // Start is called only after every handler is attached, so no service message arriving
             // right away is lost.
             _controller.Start();
@@ -1034,18 +1035,95 @@ namespace FenteRel
 
         private void Controller_BeingAccessed(object sender, BeingAccessEventArgs e)
         {
-            throw new NotImplementedException();
+            if (this.InvokeRequired)
+            {
+                Invoke(new EventHandler<BeingAccessEventArgs>(Controller_BeingAccessed), sender, e);
+                return;
+            }
+            // Until the first access is acknowledged ("accessAck" "1"), the bar also says how to
+            // turn access off; the acknowledgement is kept as a string.
+            _beingAccessForFirstTime = _firstTimeBeingAccess;
+            if (_firstTimeBeingAccess)
+            {
+                _firstTimeBeingAccess = false;
+                _key.SetValue("accessAck", "0");
+            }
+            _notificationBar?.Close();
+            _notificationBar = new BeingAccessedNotification(e.UserName, _beingAccessForFirstTime);
+            _notificationBar.Show();
         }
 
         private void Controller_NotBeingAccessed(object sender, BeingAccessEventArgs e)
         {
-            throw new NotImplementedException();
+            if (this.InvokeRequired)
+            {
+                Invoke(new EventHandler<BeingAccessEventArgs>(Controller_NotBeingAccessed), sender, e);
+                return;
+            }
+            _notificationBar?.Close();
+            _notificationBar = null;
         }
 
+        private void EnableDisableAccess_Click(object sender, EventArgs e)
+        {
+            Log.Info("AccessRequest|enable:" + !_accessEnabled);
+            _controller?.EnableAccess(!_accessEnabled);
+        }
+
+        private void BtnPathSettings_Click(object sender, EventArgs e)
+        {
+            _localPathMapping = new LocalPathMapping(_key);
+            _localPathMapping.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// Shows the trial's days left, or the licence message once the limit is reached, in the
+        /// ticker below the views. The window grows by the ticker's height as it does for the
+        /// update banner.
+        /// </summary>
         private void ProcessTrial(LicInfoEventArgs e)
         {
-            throw new NotImplementedException();
+            if (this.InvokeRequired)
+            {
+                Invoke(new UpdateUILicInfoDelegate(ProcessTrial), e);
+                return;
+            }
+            Log.Info("ProcessTrial" + e);
+            _isTrail = e.On_trial == "1";
+            _licExp = e.Lic_Exp ?? DateTime.MinValue;
+            // Without an end date only a trial goes on; with one, a date passed ends any licence.
+            _limitReached = e.Lic_Exp.HasValue ? e.Lic_Exp.Value.Date < DateTime.Today : !_isTrail;
+            bool showTicker = _limitReached || (_isTrail && e.Lic_Exp.HasValue);
+            if (_limitReached)
+            {
+                lblLicExpireMsg.Text = "Your RemoteDesktop licence has ended. Upgrade it to keep remote access to this computer.";
+                lblLicRemainingDays.Text = "Licence expired";
+            }
+            else if (showTicker)
+            {
+                int days = (e.Lic_Exp.Value.Date - DateTime.Today).Days;
+                lblLicExpireMsg.Text = "Your RemoteDesktop trial ends on " + e.Lic_Exp.Value.ToString("d MMMM yyyy") + ".";
+                lblLicRemainingDays.Text = days + (days == 1 ? " day left" : " days left");
+            }
+
+            if (showTicker != pnlTrailExpirationTicker.Visible && !_updateRequired)
+            {
+                if (showTicker)
+                {
+                    this.MaximumSize = new Size(412, this.Height + 88);
+                    this.Height += 88;
+                    this.Top -= 88;
+                }
+                else
+                {
+                    this.Height -= 88;
+                    this.Top += 88;
+                    this.MaximumSize = new Size(365, 600);
+                }
+                pnlTrailExpirationTicker.Visible = showTicker;
+            }
         }
+
         #endregion
 
     }

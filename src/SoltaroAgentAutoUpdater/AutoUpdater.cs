@@ -62,10 +62,15 @@ namespace SoltaroAgentAutoUpdater
         public void Start()
         {
             Log.Info("AU|Start|" + _configUrl);
-            // The first check is announced on the caller's thread; the config is read on a
-            // worker thread.
+            // The first check is announced on the caller's thread. The config is read on a worker
+            // thread that starts once the caller's message loop runs, so that its events find the
+            // window ready.
             CheckingUpdate?.Invoke(this, EventArgs.Empty);
-            new Thread(ReadConfig) { IsBackground = true, Name = "auto_updater" }.Start();
+            SendOrPostCallback read = state => new Thread(ReadConfig) { IsBackground = true, Name = "auto_updater" }.Start();
+            if (SynchronizationContext.Current != null)
+                SynchronizationContext.Current.Post(read, null);
+            else
+                read(null);
             TimeSpan interval = TimeSpan.FromSeconds(_checkIntervalSeconds);
             _timer = new Timer(state => Check(), null, interval, interval);
         }

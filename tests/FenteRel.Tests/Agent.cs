@@ -3,11 +3,13 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FenteRel;
 using Microsoft.Win32;
+using BraveRen;
 using Stubs;
 using Xunit;
 
@@ -171,6 +173,33 @@ namespace FenteRel.Tests
                 object target = Get<object>(control);
                 target.GetType().GetMethod("PerformClick").Invoke(target, null);
             });
+        }
+
+        /// <summary>
+        /// Clicks without waiting, for a click that opens a modal dialog.
+        /// </summary>
+        public void ClickLater(string control)
+        {
+            Form.BeginInvoke(new Action(() => Click(control)));
+        }
+
+        public void Type(string field, string value)
+        {
+            OnUi(() => Get<UsernameFieldControl>(field).Value = value);
+        }
+
+        /// <summary>
+        /// Opens the last address the agent logged for the browser, following its redirects as a
+        /// browser would, and returns the page.
+        /// </summary>
+        public static string OpenLoggedAddress()
+        {
+            string log;
+            using (var file = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                log = new StreamReader(file).ReadToEnd();
+            string address = log.Substring(log.LastIndexOf("Browser|Open|") + 13).Split('\n')[0].Trim();
+            using (var client = new WebClient())
+                return client.DownloadString(address);
         }
 
         public static void Eventually(Func<bool> condition, int milliseconds = 15000)

@@ -1,0 +1,155 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BraveRen;
+using Xunit;
+
+namespace FenteRel.Tests
+{
+    public class SignInTests
+    {
+        private static void AssertRegisteredAs(string email)
+        {
+            Assert.Equal("1", Agent.Key("isr"));
+            Assert.False(string.IsNullOrEmpty(Agent.Key("agt")));
+            Assert.StartsWith("user-", Agent.Key("agun"));
+            Assert.Equal(email, Agent.Key("email"));
+        }
+
+        [Theory]
+        [InlineData("ann@example.com", "ann-secret", null)]
+        [InlineData("bob@example.com", "bob-secret", "482913")]
+        public void EmailAndPasswordSignInReachesTheConnectedView(string email, string password, string otp)
+        {
+            using (var agent = new Agent(otp == null ? new string[0] : new[] { otp }))
+            {
+                Agent.Eventually(() => agent.Visible("pnlLogin"));
+                agent.Type("usernameFieldControl1", email);
+                agent.Type("usernameFieldControl2", password);
+                agent.Click("btnLogin");
+                Agent.Eventually(() => agent.Visible("pnlConnectionStatus"));
+                AssertRegisteredAs(email);
+                Agent.Eventually(() => agent.Visible("pnlConnected") && !agent.Visible("pnlGLoading"));
+                Assert.Equal(email, agent.Text("lblEmailAddress"));
+            }
+        }
+
+        [Fact]
+        public void RejectedAndEmptySignInsShowTheirErrors()
+        {
+            using (var agent = new Agent(new string[0], false, "1.0.0", "isr", "1", "agt", "old", "agun", "user-1", "email", "ann@example.com"))
+            {
+                agent.Click("btnLogin");
+                Assert.True(agent.Visible("pnlEmptyEmailError"));
+                Assert.True(agent.Visible("pnlEmptyPasswordField"));
+
+                agent.Type("usernameFieldControl1", "ann@example.com");
+                agent.Type("usernameFieldControl2", "wrong");
+                agent.Click("btnLogin");
+                Agent.Eventually(() => agent.Visible("pnlLoginFailed"));
+                Assert.Equal("Invalid email or password", agent.Text("lblLoginFailedError"));
+                Assert.False(agent.Visible("pnlEmptyEmailError"));
+                Assert.False(agent.Visible("pnlGLoading"));
+                Assert.Equal("0", Agent.Key("isr"));
+                Assert.Equal("", Agent.Key("agt"));
+                Assert.Equal("", Agent.Key("email"));
+
+                // bob's account needs the one-time code that this agent was not given.
+                agent.Type("usernameFieldControl1", "bob@example.com");
+                agent.Type("usernameFieldControl2", "bob-secret");
+                agent.Click("btnLogin");
+                Agent.Eventually(() => agent.Text("lblLoginFailedError") == "Invalid one-time code");
+            }
+        }
+
+        [Theory]
+        [InlineData("btnSignInWithGoogle")]
+        [InlineData("btnSignInWithApple")]
+        [InlineData("btnSSOLogin")]
+        public void WebSignInRegistersOnceItsAddressIsOpened(string button)
+        {
+            using (var agent = new Agent(new string[0]))
+            {
+                Agent.Eventually(() => agent.Visible("pnlLogin"));
+                if (button == "btnSSOLogin")
+                {
+                    agent.Click("btnSSOSign");
+                    agent.Type("usernameFieldControlSSO", "ann@example.com");
+                }
+                agent.Click(button);
+                Assert.True(agent.Visible("lbCancelRegisterRequest"));
+                Assert.Contains("You can close this page", Agent.OpenLoggedAddress());
+                Agent.Eventually(() => agent.Visible("pnlConnected") && !agent.Visible("pnlGLoading"));
+                AssertRegisteredAs("ann@example.com");
+                Assert.False(agent.Visible("lbCancelRegisterRequest"));
+            }
+        }
+
+        [Fact]
+        public void SingleSignOnErrorsShowOnTheSsoViewAndCancelReturnsToSignIn()
+        {
+            using (var agent = new Agent(new string[0], service: false))
+            {
+                agent.Click("btnSSOSign");
+                Assert.True(agent.Visible("pnlLoginSSO"));
+                agent.Click("btnSSOLogin");
+                Assert.True(agent.Visible("pnlEmptyEmailAddressSSO"));
+
+                agent.Type("usernameFieldControlSSO", "nobody@example.com");
+                agent.Click("btnSSOLogin");
+                Agent.OpenLoggedAddress();
+                Agent.Eventually(() => agent.Visible("pnlErrorLoginSSO"));
+                Assert.Equal("No single sign-on account for nobody@example.com", agent.Text("lblLoginFailedErrorSSO"));
+                Assert.True(agent.Visible("pnlLoginSSO"));
+
+                agent.Click("btnSSOLogin");
+                agent.OnUi(() => typeof(Form1).GetMethod("LbCancelRegisterRequest_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(agent.Form, new object[] { null, null }));
+                Assert.True(agent.Visible("pnlLogin"));
+                Assert.False(agent.Visible("lbCancelRegisterRequest"));
+                Assert.Throws<System.Net.WebException>(() => Agent.OpenLoggedAddress());
+            }
+        }
+
+        [Theory]
+        [InlineData("btnCancelAction", "1")]
+        [InlineData("btnConfirmAction", "0")]
+        public void SignOutAsksFirstAndClearsTheRegistrationOnOk(string answer, string isr)
+        {
+            using (var agent = new Agent(new string[0], true, "1.0.0", "isr", "1", "agt", "token", "agun", "user-1", "email", "ann@example.com"))
+            {
+                Agent.Eventually(() => agent.Visible("pnlConnected"));
+                agent.ClickLater("logoutToolStripMenuItem1");
+                Agent.Eventually(() => agent.OnUi(() => Application.OpenForms.OfType<PromptForm>().Any()));
+                agent.OnUi(() =>
+                {
+                    PromptForm prompt = Application.OpenForms.OfType<PromptForm>().Single();
+                    ((Button)typeof(PromptForm).GetField(answer, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(prompt)).PerformClick();
+                });
+                Agent.Eventually(() => agent.OnUi(() => !Application.OpenForms.OfType<SignOutConfirmation>().Any()));
+                Assert.Equal(isr, Agent.Key("isr"));
+                Assert.Equal(isr == "1", agent.Visible("pnlConnected"));
+                Assert.Equal(isr == "0", agent.Visible("pnlLogin"));
+            }
+        }
+
+        [Fact]
+        public void PastedTextGoesInTrimmed()
+        {
+            using (var agent = new Agent(new string[0], service: false))
+            {
+                agent.OnUi(() =>
+                {
+                    Clipboard.SetText("  bob@example.com \n");
+                    Control textBox = agent.Get<UsernameFieldControl>("usernameFieldControl1").Controls.OfType<TextBox>().Single();
+                    Message paste = Message.Create(textBox.Handle, 0x0302, IntPtr.Zero, IntPtr.Zero);
+                    typeof(TextBox).Assembly.GetType("System.Windows.Forms.Control").GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(textBox, new object[] { paste });
+                });
+                Assert.Equal("bob@example.com", agent.OnUi(() => agent.Get<UsernameFieldControl>("usernameFieldControl1").Value));
+            }
+        }
+    }
+}
