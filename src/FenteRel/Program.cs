@@ -7,6 +7,7 @@ using log4net;
 using log4net.Appender;
 using log4net.Config;
 using log4net.Layout;
+using log4net.Repository;
 
 namespace FenteRel_Temp
 {
@@ -19,16 +20,20 @@ namespace FenteRel_Temp
         [STAThread]
         public static void Main(string[] args)
         {
-            var layout = new PatternLayout("%date [%thread] %-5level %logger - %message%newline");
-            layout.ActivateOptions();
-            var appender = new FileAppender
+            ILoggerRepository repository = LogManager.GetRepository(Assembly.GetExecutingAssembly());
+            if (!repository.Configured)
             {
-                File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.log"),
-                AppendToFile = true,
-                Layout = layout
-            };
-            appender.ActivateOptions();
-            BasicConfigurator.Configure(LogManager.GetRepository(Assembly.GetExecutingAssembly()), appender);
+                var layout = new PatternLayout("%date [%thread] %-5level %logger - %message%newline");
+                layout.ActivateOptions();
+                var appender = new FileAppender
+                {
+                    File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.log"),
+                    AppendToFile = true,
+                    Layout = layout
+                };
+                appender.ActivateOptions();
+                BasicConfigurator.Configure(repository, appender);
+            }
 
             string argument = args.Length > 0 ? args[0] : null;
             bool minimized = argument == "minimized";
@@ -41,7 +46,6 @@ namespace FenteRel_Temp
                 Application.Run();
             else
                 Application.Run(form);
-            appender.Close();
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
@@ -95,25 +96,32 @@ namespace FenteRel.Tests
             return AgentKey.GetValue(name)?.ToString();
         }
 
-        /// <summary>
-        /// Starts the agent service stand-in in its own process, as it runs beside the agent.
-        /// </summary>
         public void StartService()
         {
+            _service = StartStandIn(48101, _received);
+        }
+
+        /// <summary>
+        /// Starts the agent service stand-in in its own process, as it runs beside the agent,
+        /// collecting what it prints.
+        /// </summary>
+        public static Process StartStandIn(int port, List<string> output)
+        {
             AgentKey.Flush();
-            _service = Process.Start(new ProcessStartInfo("mono", "\"" + StubsExe + "\" service 48101")
+            Process service = Process.Start(new ProcessStartInfo("mono", "\"" + StubsExe + "\" service " + port)
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true
             });
-            _service.OutputDataReceived += (sender, e) =>
+            service.OutputDataReceived += (sender, e) =>
             {
-                lock (_received)
-                    _received.Add(e.Data);
+                lock (output)
+                    output.Add(e.Data);
             };
-            _service.BeginOutputReadLine();
-            Eventually(() => Output().Contains("agent service stand-in on 127.0.0.1:48101"));
+            service.BeginOutputReadLine();
+            Eventually(() => { lock (output) return output.Contains("agent service stand-in on 127.0.0.1:" + port); });
+            return service;
         }
 
         public void StopService()
@@ -143,7 +151,21 @@ namespace FenteRel.Tests
 
         public T Get<T>(string field)
         {
-            return (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+            return Field<T>(Form, field);
+        }
+
+        public static T Field<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+
+        /// <summary>
+        /// The open window of the type given, once there is one.
+        /// </summary>
+        public T OpenForm<T>(Func<T, bool> which = null) where T : Form
+        {
+            Eventually(() => OnUi(() => Application.OpenForms.OfType<T>().Any(which ?? (f => true))));
+            return OnUi(() => Application.OpenForms.OfType<T>().First(which ?? (f => true)));
         }
 
         public T OnUi<T>(Func<T> read)

@@ -33,6 +33,9 @@ namespace FenteRel.Tests
                 AssertRegisteredAs(email);
                 Agent.Eventually(() => agent.Visible("pnlConnected") && !agent.Visible("pnlGLoading"));
                 Assert.Equal(email, agent.Text("lblEmailAddress"));
+                // The stand-in's trial ends 14 days after the account's first registration.
+                Assert.True(agent.Visible("pnlTrailExpirationTicker"));
+                Assert.Equal("14 days left", agent.Text("lblLicRemainingDays"));
             }
         }
 
@@ -122,16 +125,10 @@ namespace FenteRel.Tests
             {
                 Agent.Eventually(() => agent.Visible("pnlConnected"));
                 agent.ClickLater("logoutToolStripMenuItem1");
-                Agent.Eventually(() => agent.OnUi(() => Application.OpenForms.OfType<PromptForm>().Any()));
-                agent.OnUi(() =>
-                {
-                    PromptForm prompt = Application.OpenForms.OfType<PromptForm>().Single();
-                    ((Button)typeof(PromptForm).GetField(answer, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(prompt)).PerformClick();
-                });
-                Agent.Eventually(() => agent.OnUi(() => !Application.OpenForms.OfType<SignOutConfirmation>().Any()));
+                PromptForm prompt = agent.OpenForm<PromptForm>();
+                agent.OnUi(() => Agent.Field<Button>(prompt, answer).PerformClick());
+                Agent.Eventually(() => agent.OnUi(() => !Application.OpenForms.OfType<SignOutConfirmation>().Any()) && agent.Visible(isr == "1" ? "pnlConnected" : "pnlLogin"));
                 Assert.Equal(isr, Agent.Key("isr"));
-                Assert.Equal(isr == "1", agent.Visible("pnlConnected"));
-                Assert.Equal(isr == "0", agent.Visible("pnlLogin"));
             }
         }
 
