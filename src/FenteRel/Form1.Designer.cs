@@ -150,6 +150,7 @@ namespace FenteRel
             this.btnProxySettings.Text = "Proxy";
             this.btnProxySettings.UseVisualStyleBackColor = false;
             this.btnProxySettings.Name = "btnProxySettings";
+            this.btnProxySettings.Click += new EventHandler(this.BtnProxySettings_Click);
             // 
             // pnlViewPlaceHolder
             // 
@@ -550,6 +551,7 @@ namespace FenteRel
             this.btnUpdate.Text = "Update now";
             this.btnUpdate.UseVisualStyleBackColor = false;
             this.btnUpdate.Name = "btnUpdate";
+            this.btnUpdate.Click += new EventHandler(this.BtnUpdate_Click);
             // 
             // btnRemindLater
             // 
@@ -561,6 +563,7 @@ namespace FenteRel
             this.btnRemindLater.Text = "Remind me later";
             this.btnRemindLater.UseVisualStyleBackColor = false;
             this.btnRemindLater.Name = "btnRemindLater";
+            this.btnRemindLater.Click += new EventHandler(this.BtnRemindLater_Click);
             // 
             // pnlTrailExpirationTicker
             // 

@@ -649,13 +649,13 @@ namespace FenteRel
                                 Thread.Sleep(100);
                                 // This reverses the expansion step by step (4 × 22 = 88 pixels)
                                 // with the bottom edge fixed. Afterwards the maximum size is reset
-                                // to 412 × 241.
+                                // to the initial 365 × 600.
                                 this.Top += 22;
 
                                 Application.DoEvents();
                             }
 
-                            this.MaximumSize = new Size(412, 241);
+                            this.MaximumSize = new Size(365, 600);
                             this.ResumeLayout(false);
                         }
                         else
@@ -1068,6 +1068,23 @@ namespace FenteRel
         {
             Log.Info("AccessRequest|enable:" + !_accessEnabled);
             _controller?.EnableAccess(!_accessEnabled);
+        }
+
+        private void BtnProxySettings_Click(object sender, EventArgs e)
+        {
+            _proxySettings = new ProxySettings(_key);
+            _proxySettings.ShowDialog(this);
+        }
+
+        private void BtnUpdate_Click(object sender, EventArgs e)
+        {
+            _autoUpdater.Upgrade();
+        }
+
+        private void BtnRemindLater_Click(object sender, EventArgs e)
+        {
+            DisplayUpdateBannerBanner(false);
+            panel7.Visible = false;
         }
 
         private void BtnPathSettings_Click(object sender, EventArgs e)

@@ -136,11 +136,13 @@ namespace SoltaroAgentAutoUpdater
                     Log.Info("AU|Downloaded|" + installerPath);
                     DownloadCompleted?.Invoke(this, EventArgs.Empty);
 
-                    Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _updaterApp), "\"" + installerPath + "\"")
+                    string updater = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _updaterApp);
+                    Process.Start(new ProcessStartInfo(updater, "\"" + installerPath + "\"")
                     {
                         UseShellExecute = false,
                         WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
                     });
+                    Log.Info("AU|UpdaterStarted|" + updater + "|" + installerPath);
                     ClosingApplication?.Invoke(this, new CloseApplicationEventHandlerArgs(installerPath));
                 }
                 catch (Exception ex)

@@ -28,7 +28,7 @@ namespace FenteRel.Tests
         public const string KeyPath = "SOFTWARE\\RemoteDesktop\\remotedesktop-agent";
         private static readonly BlockingCollection<Action> UiWork = new BlockingCollection<Action>();
         private static readonly ManualResetEvent Ended = new ManualResetEvent(true);
-        private static readonly string Updates = Path.Combine(Path.GetTempPath(), "fenterel-tests-updates");
+        public static readonly string Updates = Path.Combine(Path.GetTempPath(), "fenterel-tests-updates");
 
         // Under Mono, closing or collecting any key object of a path ends every other object of
         // that path in the process, so the tests share one that stays open, and keep each agent.
@@ -216,12 +216,16 @@ namespace FenteRel.Tests
         /// </summary>
         public static string OpenLoggedAddress()
         {
-            string log;
-            using (var file = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                log = new StreamReader(file).ReadToEnd();
+            string log = Log();
             string address = log.Substring(log.LastIndexOf("Browser|Open|") + 13).Split('\n')[0].Trim();
             using (var client = new WebClient())
                 return client.DownloadString(address);
+        }
+
+        public static string Log()
+        {
+            using (var file = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                return new StreamReader(file).ReadToEnd();
         }
 
         public static void Eventually(Func<bool> condition, int milliseconds = 15000)

@@ -72,6 +72,7 @@ namespace PersonalCloudController_Standard.Http
             NameValueCollection query = context.Request.QueryString;
             byte[] page = Encoding.UTF8.GetBytes("<html><body><p>RemoteDesktop Agent has your sign-in. You can close this page.</p></body></html>");
             response.ContentType = "text/html";
+            response.ContentLength64 = page.Length;
             response.OutputStream.Write(page, 0, page.Length);
             response.Close();
             Log.Info("Web|Callback|" + string.Join(",", query.AllKeys));
