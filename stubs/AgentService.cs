@@ -50,6 +50,7 @@ namespace Stubs
         /// </summary>
         public void Send(string line)
         {
+            Console.WriteLine("service: " + line);
             lock (_agents)
             {
                 foreach (var agent in _agents.ToArray())
@@ -76,7 +77,10 @@ namespace Stubs
                     var writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
                     Console.WriteLine("agent connected");
                     foreach (string line in ReadState().Split('\n'))
+                    {
+                        Console.WriteLine("service: " + line);
                         writer.WriteLine(line);
+                    }
                     lock (_agents)
                         _agents.Add(writer);
                     new Thread(() => Read(client)) { IsBackground = true }.Start();

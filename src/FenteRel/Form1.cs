@@ -874,7 +874,9 @@ namespace FenteRel
                 ClearRegistration();
             _registered = false;
             HideBusy();
-            UpdateStatus(e.Reason);
+            // A message without a reason leaves the last one shown.
+            if (!string.IsNullOrEmpty(e.Reason))
+                UpdateStatus(e.Reason);
             SetDisplay(ViewType.Login);
         }
 

@@ -58,8 +58,11 @@ namespace FenteRel.Tests
                 agent.Send("Unenrolled|This computer was removed from your account");
                 Agent.Eventually(() => agent.Visible("pnlLogin"));
                 Assert.True(agent.Visible("pnlLoginFailed"));
-                Assert.Equal("This computer was removed from your account", agent.Text("lblLoginFailedError"));
                 Assert.Equal("0", Agent.Key("isr"));
+                // The stand-in reports the cleared key as not registered, with no reason.
+                Agent.Eventually(() => agent.Output().Contains("service: NotRegistered|"));
+                Thread.Sleep(500);
+                Assert.Equal("This computer was removed from your account", agent.Text("lblLoginFailedError"));
                 Assert.Equal("", Agent.Key("agt"));
                 Assert.Equal("", Agent.Key("email"));
             }
