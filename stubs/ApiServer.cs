@@ -19,7 +19,6 @@ namespace Stubs
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, string[]> _users = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, DateTime> _firstRegistration = new Dictionary<string, DateTime>();
-        private readonly Dictionary<string, object> _licences = new Dictionary<string, object>();
         private readonly HashSet<string> _cookies = new HashSet<string>();
         // Issued tokens: Google codes and id tokens, Apple uid+ctoken and SSO tokens, each to an email.
         private readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
@@ -38,15 +37,6 @@ namespace Stubs
         }
 
         public string BaseUrl { get; }
-
-        /// <summary>
-        /// Replaces the trial licence of an account with the one given.
-        /// </summary>
-        public void SetLicence(string email, DateTime? expiry, bool onTrial)
-        {
-            lock (_tokens)
-                _licences[email] = new { lic_exp = expiry?.ToString("yyyy-MM-dd"), on_trial = onTrial ? 1 : 0 };
-        }
 
         public void Start()
         {
@@ -109,7 +99,7 @@ namespace Stubs
                     Json(response, new { resp_code = 200, resp_msg = "" });
                     return;
                 case "/api/agent/register":
-                    Json(response, RegisterWithPassword(form, request.Headers["Cookie"]));
+                    Json(response, RegisterWithPassword(form, request));
                     return;
                 case "/api/agent/register_google":
                     Json(response, Register(Challenged(request) ? Take(form["google_token"]) : null, form));
@@ -157,9 +147,9 @@ namespace Stubs
             response.OutputStream.Write(bytes, 0, bytes.Length);
         }
 
-        private object RegisterWithPassword(NameValueCollection form, string cookies)
+        private object RegisterWithPassword(NameValueCollection form, HttpListenerRequest request)
         {
-            if (!Challenged(cookies))
+            if (!Challenged(request))
                 return new { resp_code = 403, resp_msg = "Login challenge missing" };
             string[] user;
             if (!_users.TryGetValue(form["username"] ?? "", out user) || user[1] != form["password"])
@@ -175,9 +165,6 @@ namespace Stubs
                 return new { resp_code = 401, resp_msg = "Sign-in token not accepted" };
             if (!_firstRegistration.ContainsKey(email))
                 _firstRegistration[email] = DateTime.Today;
-            object licence;
-            if (!_licences.TryGetValue(email, out licence))
-                licence = new { lic_exp = _firstRegistration[email].AddDays(14).ToString("yyyy-MM-dd"), on_trial = 1 };
             Console.WriteLine("api: registered " + email + " agent " + form["agent_id"] + " " + form["machine_name"]);
             return new
             {
@@ -187,18 +174,13 @@ namespace Stubs
                 user_id = "user-" + email.GetHashCode().ToString("x"),
                 username = email,
                 es_ag_url = BaseUrl + "/es",
-                lic_info = licence
+                lic_info = new { lic_exp = _firstRegistration[email].AddDays(14).ToString("yyyy-MM-dd"), on_trial = 1 }
             };
         }
 
         private bool Challenged(HttpListenerRequest request)
         {
-            return Challenged(request.Headers["Cookie"]);
-        }
-
-        private bool Challenged(string cookies)
-        {
-            return (cookies ?? "").Split(';').Select(c => c.Trim()).Any(c => c.StartsWith("challenge=") && _cookies.Contains(c.Substring(10)));
+            return (request.Headers["Cookie"] ?? "").Split(';').Select(c => c.Trim()).Any(c => c.StartsWith("challenge=") && _cookies.Contains(c.Substring(10)));
         }
 
         private string Issue(string email)
