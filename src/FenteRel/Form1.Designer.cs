@@ -114,7 +114,7 @@ namespace FenteRel
             this.label2.Font = new Font("Segoe UI", 10F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             this.label2.ForeColor = Color.White;
             this.label2.Location = new Point(10, 14);
-            this.label2.Size = new Size(160, 22);
+            this.label2.Size = new Size(176, 22);
             this.label2.Text = "RemoteDesktop Agent";
             this.label2.Name = "label2";
             this.label2.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
@@ -126,6 +126,7 @@ namespace FenteRel
             this.lblVer.Location = new Point(170, 17);
             this.lblVer.Size = new Size(55, 18);
             this.lblVer.Text = "";
+            this.lblVer.TextAlign = ContentAlignment.MiddleRight;
             this.lblVer.Name = "lblVer";
             // 
             // btnPathSettings
@@ -472,7 +473,7 @@ namespace FenteRel
             this.lbCancelRegisterRequest.Size = new Size(300, 22);
             this.lbCancelRegisterRequest.TabStop = true;
             this.lbCancelRegisterRequest.Text = "Cancel sign-in request";
-            this.lbCancelRegisterRequest.TextAlign = ContentAlignment.MiddleCenter;
+            this.lbCancelRegisterRequest.TextAlign = ContentAlignment.MiddleLeft;
             this.lbCancelRegisterRequest.Visible = false;
             this.lbCancelRegisterRequest.Name = "lbCancelRegisterRequest";
             this.lbCancelRegisterRequest.LinkClicked += new LinkLabelLinkClickedEventHandler(this.LbCancelRegisterRequest_LinkClicked);

@@ -34,6 +34,7 @@ namespace FenteRel
         /// </summary>
         public const int WM_NCLBUTTONDOWN = 161;
         public const int HT_CAPTION = 2;
+        private const string LicenceEndedMessage = "Your RemoteDesktop licence has ended. Upgrade it to keep remote access to this computer.";
 
         public static Form1 ThisForm;
 
@@ -60,6 +61,7 @@ namespace FenteRel
         private int _lastDeactivateTick;
         private bool _lastDeactivateValid;
         private bool _updateRequired;
+        private bool _trailTickerShown;
         private BeingAccessedNotification _notificationBar;
         private bool _beingAccessForFirstTime;
         private BackgroundWorker _backgroundWorker;
@@ -293,6 +295,9 @@ namespace FenteRel
             // beyond 365 × 600 until a banner raises the limit.
             this.MaximumSize = new Size(365, 600);
             pnlTrailExpirationTicker.Visible = false;
+            _licCheckTimer = new System.Windows.Forms.Timer(this.components) { Interval = 3600000 };
+            _licCheckTimer.Tick += _licCheckTimer_Tick;
+            _licCheckTimer.Start();
             lblMachineName.Text = "";
             notifyIcon1.BalloonTipClosed += (sender, e) =>
             {
@@ -577,6 +582,7 @@ namespace FenteRel
         private void _autoUpdater_UpgradePrompt(object sender, EventArgs e)
         {
             Log.Info(("AU|UpdatePrompt"));
+            UpdateUgradingStatus(false, "");
             DisplayUpdateBannerBanner(true);
         }
 
@@ -664,6 +670,7 @@ namespace FenteRel
                             // and the trial expiration ticker takes the update panel's place.
                             panel7.Visible = false;
                             pnlTrailExpirationTicker.Visible = true;
+                            _trailTickerShown = true;
                         }
                     }
                 }
@@ -796,6 +803,7 @@ namespace FenteRel
             }
             else
             {
+                notifyIcon1.Dispose();
                 // Environment.Exit ends the process at once. Forms do not get a normal close, and
                 // no code after this line runs.
                 Environment.Exit(0);
@@ -830,6 +838,9 @@ namespace FenteRel
                 // pumped and the message loop is ended.
                 Thread.Sleep(1000);
                 Application.DoEvents();
+                // The tray icon goes before the loop ends: Mono finalizes an undisposed icon
+                // after the display link is gone, and fails.
+                notifyIcon1.Dispose();
                 Application.Exit();
             }
             catch (Exception e)
@@ -1115,7 +1126,7 @@ namespace FenteRel
             bool showTicker = _limitReached || (_isTrail && e.Lic_Exp.HasValue);
             if (_limitReached)
             {
-                lblLicExpireMsg.Text = "Your RemoteDesktop licence has ended. Upgrade it to keep remote access to this computer.";
+                lblLicExpireMsg.Text = LicenceEndedMessage;
                 lblLicRemainingDays.Text = "Licence expired";
             }
             else if (showTicker)
@@ -1125,7 +1136,8 @@ namespace FenteRel
                 lblLicRemainingDays.Text = days + (days == 1 ? " day left" : " days left");
             }
 
-            if (showTicker != pnlTrailExpirationTicker.Visible && !_updateRequired)
+            // The ticker's own state is kept, as Visible reads false while the window is hidden.
+            if (showTicker != _trailTickerShown && !_updateRequired)
             {
                 if (showTicker)
                 {
@@ -1140,6 +1152,20 @@ namespace FenteRel
                     this.MaximumSize = new Size(365, 600);
                 }
                 pnlTrailExpirationTicker.Visible = showTicker;
+                _trailTickerShown = showTicker;
+            }
+        }
+
+        /// <summary>
+        /// Shows the limit once the stored end date passes while the agent runs; DateTime.MinValue
+        /// stands for no end date.
+        /// </summary>
+        private void _licCheckTimer_Tick(object sender, EventArgs e)
+        {
+            if (_licExp != DateTime.MinValue && _licExp.Date < DateTime.Today && !_limitReached)
+            {
+                Log.Info("LicCheck|Ended|" + _licExp.ToString("yyyy-MM-dd"));
+                DisplayLimitReachedBanner(true, LicenceEndedMessage);
             }
         }
 

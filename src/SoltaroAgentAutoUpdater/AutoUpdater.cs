@@ -11,12 +11,6 @@ namespace SoltaroAgentAutoUpdater
 {
     public class CloseApplicationEventHandlerArgs : EventArgs
     {
-        public string InstallerPath { get; }
-
-        public CloseApplicationEventHandlerArgs(string installerPath)
-        {
-            InstallerPath = installerPath;
-        }
     }
 
     /// <summary>
@@ -143,7 +137,7 @@ namespace SoltaroAgentAutoUpdater
                         WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
                     });
                     Log.Info("AU|UpdaterStarted|" + updater + "|" + installerPath);
-                    ClosingApplication?.Invoke(this, new CloseApplicationEventHandlerArgs(installerPath));
+                    ClosingApplication?.Invoke(this, new CloseApplicationEventHandlerArgs());
                 }
                 catch (Exception ex)
                 {
