@@ -33,18 +33,6 @@ namespace Stubs
             new Thread(Accept) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            _watch?.Dispose();
-            _listener.Stop();
-            lock (_agents)
-            {
-                foreach (var agent in _agents)
-                    agent.BaseStream.Close();
-                _agents.Clear();
-            }
-        }
-
         /// <summary>
         /// Sends one line to every connected agent.
         /// </summary>

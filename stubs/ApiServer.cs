@@ -44,11 +44,6 @@ namespace Stubs
             _listener.BeginGetContext(OnContext, null);
         }
 
-        public void Stop()
-        {
-            _listener.Close();
-        }
-
         private void OnContext(IAsyncResult result)
         {
             HttpListenerContext context;

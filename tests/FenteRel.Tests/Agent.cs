@@ -69,8 +69,7 @@ namespace FenteRel.Tests
             for (int i = 0; i < keyValues.Length; i += 2)
                 AgentKey.SetValue(keyValues[i], keyValues[i + 1]);
             AgentKey.Flush();
-            File.WriteAllText(Path.Combine(Updates, "rdautoupdater.config"),
-                "<autoupdater><version>" + updateVersion + "</version><url>" + Api.BaseUrl + "/downloads/RemoteDesktop_Agent_Installer.exe</url></autoupdater>");
+            WriteUpdateConfig(updateVersion);
             if (service)
                 StartService();
             Form1.ThisForm = null;
@@ -89,6 +88,12 @@ namespace FenteRel.Tests
             Eventually(() => Form1.ThisForm != null && Form1.ThisForm.IsHandleCreated);
             Form = Form1.ThisForm;
             Agents.Add(Form);
+        }
+
+        public static void WriteUpdateConfig(string version)
+        {
+            File.WriteAllText(Path.Combine(Updates, "rdautoupdater.config"),
+                "<autoupdater><version>" + version + "</version><url>" + Api.BaseUrl + "/downloads/RemoteDesktop_Agent_Installer.exe</url></autoupdater>");
         }
 
         public static string Key(string name)

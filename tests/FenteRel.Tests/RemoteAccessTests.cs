@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Linq;
 using System.Windows.Forms;
@@ -113,10 +115,54 @@ namespace FenteRel.Tests
         }
 
         [Fact]
+        public void LicenceMessagesWhileHiddenGrowTheWindowOnceForTheTicker()
+        {
+            using (var agent = new Agent(new[] { "minimized" }))
+            {
+                int height = agent.OnUi(() => agent.Form.Height);
+                foreach (int days in new[] { 5, 6, 7 })
+                    agent.Send("LicStatus|" + DateTime.Today.AddDays(days).ToString("yyyy-MM-dd") + "|1");
+                Agent.Eventually(() => agent.Text("lblLicRemainingDays") == "7 days left");
+                agent.Click("tsm_open");
+                Assert.Equal(height + 88, agent.OnUi(() => agent.Form.Height));
+                Assert.True(agent.Visible("pnlTrailExpirationTicker"));
+
+                agent.Send("LicStatus|" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd") + "|0");
+                Agent.Eventually(() => agent.OnUi(() => agent.Form.Height) == height);
+                Assert.False(agent.Visible("pnlTrailExpirationTicker"));
+            }
+        }
+
+        [Fact]
+        public void LicenceCheckShowsTheLimitOnceTheStoredEndDatePasses()
+        {
+            using (var agent = new Agent(new string[0], service: false))
+            {
+                // DateTime.MinValue is no end date; only a date before today has passed.
+                foreach (DateTime end in new[] { DateTime.MinValue, DateTime.Today, DateTime.Today.AddDays(-1) })
+                {
+                    Assert.False(agent.Get<bool>("_limitReached"));
+                    agent.OnUi(() =>
+                    {
+                        typeof(Form1).GetField("_licExp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(agent.Form, end);
+                        typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(agent.Get<System.Windows.Forms.Timer>("_licCheckTimer"), new object[] { EventArgs.Empty });
+                    });
+                }
+                Assert.True(agent.Get<bool>("_limitReached"));
+                Assert.True(agent.Visible("pnlTrailExpirationTicker"));
+                Assert.Equal("Licence expired", agent.Text("lblLicRemainingDays"));
+                Assert.StartsWith("Your RemoteDesktop licence has ended.", agent.Text("lblLicExpireMsg"));
+            }
+        }
+
+        [Fact]
         public void FailedStartCancelEndsTheAgent()
         {
             var output = new List<string>();
-            Process service = Agent.StartStandIn(48100, output);
+            Process service = Agent.StartStandIn(48101, output);
+            // The child agent gets the tests' settings, so it talks only to their stand-ins.
+            File.Copy(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteRel.exe.config"), true);
+            Agent.WriteUpdateConfig("1.0.0");
             Process agent = Process.Start(new ProcessStartInfo("mono", "FenteRel.exe")
             {
                 WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,

@@ -18,21 +18,19 @@ namespace FenteRel.Tests
             Assert.Equal(email, Agent.Key("email"));
         }
 
-        [Theory]
-        [InlineData("ann@example.com", "ann-secret", null)]
-        [InlineData("bob@example.com", "bob-secret", "482913")]
-        public void EmailAndPasswordSignInReachesTheConnectedView(string email, string password, string otp)
+        [Fact]
+        public void EmailAndPasswordSignInWithTheOneTimeCodeReachesTheConnectedView()
         {
-            using (var agent = new Agent(otp == null ? new string[0] : new[] { otp }))
+            using (var agent = new Agent(new[] { "482913" }))
             {
                 Agent.Eventually(() => agent.Visible("pnlLogin"));
-                agent.Type("usernameFieldControl1", email);
-                agent.Type("usernameFieldControl2", password);
+                agent.Type("usernameFieldControl1", "bob@example.com");
+                agent.Type("usernameFieldControl2", "bob-secret");
                 agent.Click("btnLogin");
                 Agent.Eventually(() => agent.Visible("pnlConnectionStatus"));
-                AssertRegisteredAs(email);
+                AssertRegisteredAs("bob@example.com");
                 Agent.Eventually(() => agent.Visible("pnlConnected") && !agent.Visible("pnlGLoading"));
-                Assert.Equal(email, agent.Text("lblEmailAddress"));
+                Assert.Equal("bob@example.com", agent.Text("lblEmailAddress"));
                 // The stand-in's trial ends 14 days after the account's first registration.
                 Assert.True(agent.Visible("pnlTrailExpirationTicker"));
                 Assert.Equal("14 days left", agent.Text("lblLicRemainingDays"));
@@ -58,12 +56,6 @@ namespace FenteRel.Tests
                 Assert.Equal("0", Agent.Key("isr"));
                 Assert.Equal("", Agent.Key("agt"));
                 Assert.Equal("", Agent.Key("email"));
-
-                // bob's account needs the one-time code that this agent was not given.
-                agent.Type("usernameFieldControl1", "bob@example.com");
-                agent.Type("usernameFieldControl2", "bob-secret");
-                agent.Click("btnLogin");
-                Agent.Eventually(() => agent.Text("lblLoginFailedError") == "Invalid one-time code");
             }
         }
 

@@ -78,7 +78,9 @@ namespace FenteRel.Tests
                 agent.Click("tsm_open");
                 Assert.True(agent.OnUi(() => agent.Form.Visible));
                 agent.OnUi(() => agent.Form.Close());
-                Assert.False(agent.OnUi(() => agent.Form.Visible));
+                Assert.False(agent.OnUi(() => agent.Form.Visible || agent.Form.IsDisposed));
+                agent.Click("tsm_open");
+                Assert.True(agent.OnUi(() => agent.Form.Visible));
                 agent.Click("toolStripMenuItem5");
                 Assert.True(agent.WaitEnded(10000));
             }
