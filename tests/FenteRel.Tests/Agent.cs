@@ -254,7 +254,12 @@ namespace FenteRel.Tests
         public void Dispose()
         {
             if (!Ended.WaitOne(0))
+            {
+                // Under Mono, Exit run while a dialog's loop is still on the stack (a click there
+                // may run before that loop sees its dialog closed) ends that loop only.
+                Eventually(() => OnUi(() => !Application.OpenForms.OfType<Form>().Any(f => f.Modal)));
                 Click("toolStripMenuItem5");
+            }
             WaitEnded(20000);
             if (_service != null)
                 StopService();
