@@ -46,8 +46,10 @@ namespace BraveRen
         /// </summary>
         private void SignOutConfirmation_Shown(object sender, EventArgs e)
         {
-            PromptForm promptForm = new PromptForm(this.title, this.description, this.okText, this.cancelText);
-            DialogResult = promptForm.ShowDialog(this);
+            using (PromptForm promptForm = new PromptForm(this.title, this.description, this.okText, this.cancelText))
+            {
+                DialogResult = promptForm.ShowDialog(this);
+            }
             Close();
         }
 

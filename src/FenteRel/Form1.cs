@@ -198,6 +198,19 @@ namespace FenteRel
         private Button btnEnableAccessNow;
         private Label lblPromptText;
 
+        private static Microsoft.Win32.RegistryKey OpenAgentKey()
+        {
+            try
+            {
+                return Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\RemoteDesktop\\remotedesktop-agent");
+            }
+            catch (Exception ex) when (ex is System.Security.SecurityException || ex is UnauthorizedAccessException)
+            {
+                Log.Error(ex);
+                return Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\RemoteDesktop\\remotedesktop-agent");
+            }
+        }
+
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
         public static extern int SendMessage(IntPtr hWnd, int Msg, int wParam, int lParam);
 
@@ -221,9 +234,10 @@ namespace FenteRel
         private bool _registerHandled = false;
         /// <summary>
         /// This opens the key under HKLM, or creates it if absent, while the form is being
-        /// constructed. It needs write access to HKLM, otherwise construction of the form fails.
+        /// constructed. Without write access to HKLM, as at a non-elevated autostart, the same key
+        /// under HKCU is used, so the form is still built.
         /// </summary>
-        private Microsoft.Win32.RegistryKey _key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\RemoteDesktop\\remotedesktop-agent");
+        private Microsoft.Win32.RegistryKey _key = OpenAgentKey();
         /// <summary>
         /// OpenSubKey returns null when the Run key does not exist. The write in the constructor is
         /// wrapped in a try block for that case.
@@ -231,6 +245,7 @@ namespace FenteRel
         private Microsoft.Win32.RegistryKey rkApp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
         private bool _firstTimeBeingAccess = true;
         private bool _accessEnabled = false;
+        private Icon _offlineIcon;
         private bool ignoreDeactive = false;
         private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
         private bool IsMouseCaptured = false;
@@ -299,13 +314,7 @@ namespace FenteRel
             _licCheckTimer.Tick += _licCheckTimer_Tick;
             _licCheckTimer.Start();
             lblMachineName.Text = "";
-            notifyIcon1.BalloonTipClosed += (sender, e) =>
-            {
-                NotifyIcon icon = (NotifyIcon)sender;
-                icon.Visible = false;
-                icon.Dispose();
-            };
-            Log.Info("EnableAccess:" + _enableAccess);
+            Log.Info("EnableAccess:" + _accessEnabled);
 
             string version;
             try
@@ -492,6 +501,7 @@ namespace FenteRel
                 HideBusy();
 
                 _accessEnabled = true;
+                notifyIcon1.Icon = this.Icon;
                 lblReadyToConnectStatus.Image = FenteRel_Temp.Properties.Resources.Ellipse_1;
                 lblReadyToConnectStatus.Text = "     Ready to Connect";
                 rbEnableDisableAccess.Text = "Disable Remote Access";
@@ -505,9 +515,9 @@ namespace FenteRel
 
                 _accessEnabled = false;
                 lblReadyToConnectStatus.Image = FenteRel_Temp.Properties.Resources.Ellipse_1__1_;
-                // The offline icon is loaded from a file path relative to the current working
-                // directory. The enabled branch leaves the tray icon unchanged.
-                notifyIcon1.Icon = new Icon("RemoteDesktop_offline.ico");
+                // The offline icon is loaded once from the program's folder, whatever the working
+                // directory. The enabled branch puts the form's icon back.
+                notifyIcon1.Icon = _offlineIcon ?? (_offlineIcon = new Icon(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteDesktop_offline.ico")));
                 lblReadyToConnectStatus.Text = "     Access is Disabled";
                  
                 rbEnableDisableAccess.Text = "Enable Remote Access";

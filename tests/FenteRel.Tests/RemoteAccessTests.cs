@@ -65,15 +65,25 @@ namespace FenteRel.Tests
         [Fact]
         public void AccessIsDisabledAndEnabledFromTheWindowAndTheTray()
         {
+            string folder = Environment.CurrentDirectory;
+            // As at autostart, the agent runs from another working folder than its own.
+            Environment.CurrentDirectory = Path.GetTempPath();
             using (Agent agent = Registered())
             {
+                Func<System.Drawing.Icon> trayIcon = () => agent.OnUi(() => agent.Get<NotifyIcon>("notifyIcon1").Icon);
                 agent.Click("rbEnableDisableAccess");
                 Agent.Eventually(() => agent.Text("lblReadyToConnectStatus") == "     Access is Disabled");
                 Assert.Contains("agent: DisableAccess", agent.Output());
+                System.Drawing.Icon offline = trayIcon();
                 agent.Click("tsmPauseAccess");
                 Agent.Eventually(() => agent.Text("lblReadyToConnectStatus") == "     Ready to Connect");
                 Assert.Contains("agent: EnableAccess", agent.Output());
+                Assert.Same(agent.Form.Icon, trayIcon());
+                agent.Click("rbEnableDisableAccess");
+                Agent.Eventually(() => agent.Text("lblReadyToConnectStatus") == "     Access is Disabled");
+                Assert.Same(offline, trayIcon());
             }
+            Environment.CurrentDirectory = folder;
         }
 
         [Fact]

@@ -9,12 +9,11 @@ namespace System.Windows.Forms
             : base()
         {
             // UserPaint with AllPaintingInWmPaint sends all drawing through OnPaint with no
-            // separate background erase. OptimizedDoubleBuffer draws off-screen first, which
-            // avoids flicker.
+            // separate background erase. There is no off-screen buffer: the fill is drawn over
+            // what is already on screen.
             SetStyle(ControlStyles.UserPaint |
             ControlStyles.SupportsTransparentBackColor |
-            ControlStyles.AllPaintingInWmPaint |
-            ControlStyles.OptimizedDoubleBuffer, true);
+            ControlStyles.AllPaintingInWmPaint, true);
         }
 
         protected override CreateParams CreateParams
@@ -47,8 +46,8 @@ namespace System.Windows.Forms
         public PanelEx()
             : base()
         {
-            // These are the same paint styles as PanelTransparent but without the transparent
-            // window style, so the normal Panel painting still runs, only double-buffered.
+            // These are PanelTransparent's paint styles with double buffering and without the
+            // transparent window style, so the normal Panel painting still runs, double-buffered.
             SetStyle(ControlStyles.UserPaint |
             ControlStyles.SupportsTransparentBackColor |
             ControlStyles.AllPaintingInWmPaint |
