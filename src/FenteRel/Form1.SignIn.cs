@@ -45,7 +45,7 @@ namespace FenteRel
         private delegate void UpdateUIStringParamDelegate(string msg);
         private delegate void UpdateUIMStringParamDelegate(string[] msg);
         private delegate void UpdateUIDisplayNameParamDelegate(UpdateDisplayNameEventArgs msg);
-        private delegate void UpdateUIDelegateParamCustom1(NotRegisteredEventArgs notRegisteredEventArgs);
+        private delegate void UpdateUINotRegisteredParamDelegate(NotRegisteredEventArgs notRegisteredEventArgs);
         private delegate void UpdateUIViewTypeDelegate(ViewType viewType);
         private delegate void UpdateUILicInfoDelegate(LicInfoEventArgs licInfo);
 
@@ -57,7 +57,7 @@ namespace FenteRel
             {
                 HttpStatusCode statusCode = new HttpStatusCode();
                 string respCookies, flag;
-                if (!_apiHelper.LoginChallange(out statusCode, out respCookies, out flag))
+                if (!_apiHelper.LoginChallenge(out statusCode, out respCookies, out flag))
                 {
                     pnlLoginFailed.Visible = true;
                     lblLoginFailedError.Text = flag;
@@ -101,9 +101,9 @@ namespace FenteRel
                     HideBusy();
 
                     // On a plain registration the agent starts connecting in the background
-                    // worker. When _registerRquested is set, the view goes straight to Connected
+                    // worker. When _registerRequested is set, the view goes straight to Connected
                     // instead.
-                    if (!_registerRquested)
+                    if (!_registerRequested)
                     {
                         SetDisplay(ViewType.Connecting);
                         ShowBusy();
@@ -163,11 +163,11 @@ namespace FenteRel
         /// This registers by user name, password and one-time code. The steps are the same as the
         /// Google path: challenge, stable agent id, register, then store or clear the state.
         /// </summary>
-        private async Task Register(string username, string password, string _otp, string googleAuthToken = null)
+        private async Task Register(string username, string password, string otp, string googleAuthToken = null)
         {
             // The one-time code is never logged. Only whether one was given is shown, as "***" or
             // empty.
-            Log.Info($"Register|{username}|otp:{(string.IsNullOrEmpty(_otp) ? "" : "***")}");
+            Log.Info($"Register|{username}|otp:{(string.IsNullOrEmpty(otp) ? "" : "***")}");
 
             try
             {
@@ -175,7 +175,7 @@ namespace FenteRel
                 string respCookies, flag;
                 // The login challenge must pass first. Its cookies go with the registration
                 // request. When it fails, the flag text is shown and nothing stored is changed.
-                if (!_apiHelper.LoginChallange(out statusCode, out respCookies, out flag))
+                if (!_apiHelper.LoginChallenge(out statusCode, out respCookies, out flag))
                 {
                     Log.Info("Register|Failed|" + flag);
                     pnlLoginFailed.Visible = true;
@@ -185,7 +185,7 @@ namespace FenteRel
 
                 var agn = _key.GetValue("agn", Guid.NewGuid().ToString()).ToString();
                 _key.SetValue("agn", agn);
-                var result = await _apiHelper.RegisterAsync(_otp, username, password, agn, GetMachineName(), GetLocalIpAddress(), Version.Parse(VersionInfo.Ver), respCookies).ConfigureAwait(false);
+                var result = await _apiHelper.RegisterAsync(otp, username, password, agn, GetMachineName(), GetLocalIpAddress(), Version.Parse(VersionInfo.Ver), respCookies).ConfigureAwait(false);
 
                 if (result != null && result.resp_code == 200)
                 {
@@ -203,7 +203,7 @@ namespace FenteRel
 
                     HideBusy();
 
-                    if (!_registerRquested)
+                    if (!_registerRequested)
                     {
                         SetDisplay(ViewType.Connecting);
                         ShowBusy();
@@ -283,7 +283,7 @@ namespace FenteRel
                     _controller_UpdateDisplayName(this, new UpdateDisplayNameEventArgs(GetMachineName(), result.username));
                     HideBusy();
 
-                    if (!_registerRquested)
+                    if (!_registerRequested)
                     {
                         SetDisplay(ViewType.Connecting);
                         ShowBusy();
@@ -339,7 +339,7 @@ namespace FenteRel
         /// This is called when the local web server receives the single sign-on result. It is async
         /// void, so every error must be caught here, because nothing can await it.
         /// </summary>
-        private async void _controller_SSORequestReceived(string ssoToken, string errorMsg = null)
+        private async void _webServer_SSORequestReceived(string ssoToken, string errorMsg = null)
         {
             Log.Info("WebServer_SSO_Request_Received_Event");
             try
@@ -373,7 +373,7 @@ namespace FenteRel
 
                     HideBusy();
 
-                    if (!_registerRquested)
+                    if (!_registerRequested)
                     {
                         SetDisplay(ViewType.Connecting);
                         ShowBusy();
@@ -461,7 +461,7 @@ namespace FenteRel
             {
                 try
                 {
-                    TokenResponse token = await flow.ExchangeCodeForTokenAsync("user", query["code"], redirectUri, _signInRquestCancellationTokenSource.Token);
+                    TokenResponse token = await flow.ExchangeCodeForTokenAsync("user", query["code"], redirectUri, _signInRequestCancellationTokenSource.Token);
                     EndWebSignIn();
                     await RegisterWithGoogle(token.IdToken);
                 }
@@ -500,14 +500,14 @@ namespace FenteRel
                 return;
 
             UpdateStatusSSO("");
-            string redirectUri = StartWebSignIn(query => _controller_SSORequestReceived(query["token"], query["error"]));
+            string redirectUri = StartWebSignIn(query => _webServer_SSORequestReceived(query["token"], query["error"]));
             OpenBrowser(_apiHelper.SSOSignInUrl(email, redirectUri));
         }
 
         private void LbCancelRegisterRequest_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Log.Info("SignIn|Cancelled");
-            _signInRquestCancellationTokenSource?.Cancel();
+            _signInRequestCancellationTokenSource?.Cancel();
             EndWebSignIn();
             HideBusy();
             SetDisplay(ViewType.Login);
@@ -519,7 +519,7 @@ namespace FenteRel
         /// </summary>
         private string StartWebSignIn(Action<NameValueCollection> callback)
         {
-            _signInRquestCancellationTokenSource = new CancellationTokenSource();
+            _signInRequestCancellationTokenSource = new CancellationTokenSource();
             _webServer?.StopWebServer();
             _webServer = new WebService(callback);
             lbCancelRegisterRequest.Visible = true;

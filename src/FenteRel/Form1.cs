@@ -51,8 +51,8 @@ namespace FenteRel
         private ProxySettings _proxySettings;
         private string _userName;
         private string _email;
-        private CancellationTokenSource _signInRquestCancellationTokenSource;
-        private bool _registerRquested;
+        private CancellationTokenSource _signInRequestCancellationTokenSource;
+        private bool _registerRequested;
         private AutoUpdater _autoUpdater;
         private bool _minimized;
         private bool _indexingStatus;
@@ -440,7 +440,7 @@ namespace FenteRel
 
         private void _controller_RegisteredEvent(object sender, RegisterEventArgs e)
         {
-            Log.Info("IAS|Un-Enrolled|" + e);
+            Log.Info("IAS|Registered|" + e);
             // UpdateDisplayName skips null or blank fields, so passing only one value updates just
             // that label.
             _controller_UpdateDisplayName(this, new UpdateDisplayNameEventArgs( e.MachineDisplayName, e.EmailAddress));
@@ -571,11 +571,11 @@ namespace FenteRel
         private void _autoUpdater_NoUpdateAvailable(object sender, EventArgs e)
         {
             Log.Info(("AU|NoUpdateAvailable"));
-            UpdateUgradingStatus(true, "noupdate");
+            UpdateUpgradingStatus(true, "noupdate");
             // The "up to date" state stays visible for 1.5 s before it is hidden. The sleep runs
             // on whatever thread raised the event.
             Thread.Sleep(1500);
-            UpdateUgradingStatus(false, "");
+            UpdateUpgradingStatus(false, "");
 
             // This is called directly and synchronously on the current thread with null event
             // arguments, not through the worker's RunWorkerAsync.
@@ -586,14 +586,14 @@ namespace FenteRel
         private void _autoUpdater_CheckingUpdate(object sender, EventArgs e)
         {
             Log.Info(("AU|CheckingUpdate"));
-            UpdateUgradingStatus(true, "checking");
+            UpdateUpgradingStatus(true, "checking");
         }
 
         private void _autoUpdater_UpgradePrompt(object sender, EventArgs e)
         {
             Log.Info(("AU|UpdatePrompt"));
-            UpdateUgradingStatus(false, "");
-            DisplayUpdateBannerBanner(true);
+            UpdateUpgradingStatus(false, "");
+            DisplayUpdateBanner(true);
         }
 
         private void DisplayLimitReachedBanner(bool display, string displayMsg)
@@ -611,9 +611,9 @@ namespace FenteRel
 
 
 
-        private void DisplayUpdateBannerBanner(bool display)
+        private void DisplayUpdateBanner(bool display)
         {
-            if (this.InvokeRequired) this.Invoke(new UpdateUIDelegateParamBool(DisplayUpdateBannerBanner), display);
+            if (this.InvokeRequired) this.Invoke(new UpdateUIDelegateParamBool(DisplayUpdateBanner), display);
             else
             {
                 if (display)
@@ -720,38 +720,38 @@ namespace FenteRel
         {
             Log.Info(("AU|UpgradeStarted"));
 
-            UpdateUgradingStatus(true, "");
+            UpdateUpgradingStatus(true, "");
         }
 
-        private void UpdateUgradingStatus(bool status, string EventString)
+        private void UpdateUpgradingStatus(bool status, string eventString)
         {
-            Log.Info(("AU|UpdateUgradingStatus|")+EventString);
+            Log.Info(("AU|UpdateUpgradingStatus|")+eventString);
             if (this.InvokeRequired)
             {
                 // BeginInvoke does not block the caller, so an updater thread can continue. Calls
                 // queued this way still run on the UI thread in the order they were posted.
-                this.BeginInvoke(new UpdateUIDelegateParamBoolString(UpdateUgradingStatus), status, EventString);
+                this.BeginInvoke(new UpdateUIDelegateParamBoolString(UpdateUpgradingStatus), status, eventString);
                 return;
             }
             if (status)
             {
                 pnlUpgrading.BringToFront();
-                // An empty EventString means an upgrade is in progress. Any other unrecognised
+                // An empty eventString means an upgrade is in progress. Any other unrecognised
                 // string leaves the previous text and image in place but still shows the panel.
-                if (EventString == "checking")
+                if (eventString == "checking")
                 {
                     lblUpdateStatus.Text = "Checking for updates";
                     pbUpdatingStatus.Image = FenteRel_Temp.Properties.Resources.bx_loader;
                 }
 
-                if (EventString == "noupdate")
+                if (eventString == "noupdate")
                 {
 
                     lblUpdateStatus.Text = "RemoteDesktop Agent is up to date";
                     pbUpdatingStatus.Image = FenteRel_Temp.Properties.Resources.checkmark_131964752499076639_64;
                 }
 
-                if (EventString == "")
+                if (eventString == "")
                 {
                     lblUpdateStatus.Text = "A new version is availabe, application is being upgraded";
                     pbUpdatingStatus.Image = FenteRel_Temp.Properties.Resources.bx_loader;
@@ -768,14 +768,14 @@ namespace FenteRel
         private void _autoUpdater_UpgradeCancelled(object sender, EventArgs e)
         {
             Log.Info(("AU|UpgradeCancelled"));
-            UpdateUgradingStatus(false, "");
+            UpdateUpgradingStatus(false, "");
         }
 
         #endregion
         private void _autoUpdater_DownloadCompleted(object sender, EventArgs e)
         {
             Log.Info(("AU|DownloadCompleted"));
-            UpdateUgradingStatus(false, "");
+            UpdateUpgradingStatus(false, "");
         }
 
         private void _autoUpdater_ClosingApplication(object sender, CloseApplicationEventHandlerArgs args)
@@ -887,7 +887,7 @@ namespace FenteRel
         {
             if (this.InvokeRequired)
             {
-                Invoke(new UpdateUIDelegateParamCustom1(Controller_NotRegistered), e);
+                Invoke(new UpdateUINotRegisteredParamDelegate(Controller_NotRegistered), e);
                 return;
             }
             Log.Info("NotRegistered|" + e.Reason + "|Unenrolled:" + e.Unenrolled);
@@ -1106,7 +1106,7 @@ namespace FenteRel
 
         private void BtnRemindLater_Click(object sender, EventArgs e)
         {
-            DisplayUpdateBannerBanner(false);
+            DisplayUpdateBanner(false);
             panel7.Visible = false;
         }
 

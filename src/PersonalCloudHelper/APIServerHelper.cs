@@ -33,7 +33,7 @@ namespace PersonalCloudHelper
         /// Asks the server for a login challenge; its cookies go with the registration. The flag is
         /// the text to show when the challenge does not pass.
         /// </summary>
-        public bool LoginChallange(out HttpStatusCode statusCode, out string cookies, out string flag)
+        public bool LoginChallenge(out HttpStatusCode statusCode, out string cookies, out string flag)
         {
             cookies = "";
             var request = (HttpWebRequest)WebRequest.Create(_baseUrl + "/api/login_challenge");
