@@ -27,10 +27,10 @@ namespace FenteRel
             this.pnlViewPlaceHolder = new Panel();
             this.pnlLogin = new Panel();
             this.label1 = new Label();
-            this.usernameFieldControl1 = new UsernameFieldControl();
+            this.usernameFieldControlEmail = new UsernameFieldControl();
             this.pnlEmptyEmailError = new Panel();
             this.label18 = new Label();
-            this.usernameFieldControl2 = new UsernameFieldControl();
+            this.usernameFieldControlPassword = new UsernameFieldControl();
             this.pnlEmptyPasswordField = new Panel();
             this.label19 = new Label();
             this.pnlRememberPanel = new Panel();
@@ -55,7 +55,7 @@ namespace FenteRel
             this.lblMachineName = new Label();
             this.lblEmailAddress = new Label();
             this.lblReadyToConnectStatus = new Label();
-            this.label8 = new Label();
+            this.lblAccessDescription = new Label();
             this.rbEnableDisableAccess = new RadioButton();
             this.lbCancelRegisterRequest = new LinkLabel();
             this.pnlGLoading = new PanelEx();
@@ -63,7 +63,7 @@ namespace FenteRel
             this.pnlUpgrading = new PanelEx();
             this.pbUpdatingStatus = new PictureBox();
             this.lblUpdateStatus = new Label();
-            this.panel7 = new PanelEx();
+            this.pnlUpdateBanner = new PanelEx();
             this.label4 = new Label();
             this.btnUpdate = new Button();
             this.btnRemindLater = new Button();
@@ -75,7 +75,7 @@ namespace FenteRel
             this.tsm_open = new ToolStripMenuItem();
             this.tsmPauseAccess = new ToolStripMenuItem();
             this.logoutToolStripMenuItem1 = new ToolStripMenuItem();
-            this.toolStripMenuItem5 = new ToolStripMenuItem();
+            this.exitToolStripMenuItem = new ToolStripMenuItem();
             this.backgroundWorker1 = new System.ComponentModel.BackgroundWorker();
             this.pnlHeader.SuspendLayout();
             this.pnlViewPlaceHolder.SuspendLayout();
@@ -91,7 +91,7 @@ namespace FenteRel
             this.pnlConnected.SuspendLayout();
             this.pnlGLoading.SuspendLayout();
             this.pnlUpgrading.SuspendLayout();
-            this.panel7.SuspendLayout();
+            this.pnlUpdateBanner.SuspendLayout();
             this.pnlTrailExpirationTicker.SuspendLayout();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -169,9 +169,9 @@ namespace FenteRel
             // pnlLogin
             // 
             this.pnlLogin.Controls.Add(this.label1);
-            this.pnlLogin.Controls.Add(this.usernameFieldControl1);
+            this.pnlLogin.Controls.Add(this.usernameFieldControlEmail);
             this.pnlLogin.Controls.Add(this.pnlEmptyEmailError);
-            this.pnlLogin.Controls.Add(this.usernameFieldControl2);
+            this.pnlLogin.Controls.Add(this.usernameFieldControlPassword);
             this.pnlLogin.Controls.Add(this.pnlEmptyPasswordField);
             this.pnlLogin.Controls.Add(this.pnlRememberPanel);
             this.pnlLogin.Location = new Point(0, 0);
@@ -186,13 +186,13 @@ namespace FenteRel
             this.label1.Text = "Sign in to RemoteDesktop";
             this.label1.Name = "label1";
             // 
-            // usernameFieldControl1
+            // usernameFieldControlEmail
             // 
-            this.usernameFieldControl1.Caption = "Email";
-            this.usernameFieldControl1.Location = new Point(25, 60);
-            this.usernameFieldControl1.Size = new Size(300, 30);
-            this.usernameFieldControl1.Name = "usernameFieldControl1";
-            this.usernameFieldControl1.LostFocusEvent += new EventHandler(this.UsernameFieldControl1_LostFocusEvent);
+            this.usernameFieldControlEmail.Caption = "Email";
+            this.usernameFieldControlEmail.Location = new Point(25, 60);
+            this.usernameFieldControlEmail.Size = new Size(300, 30);
+            this.usernameFieldControlEmail.Name = "usernameFieldControlEmail";
+            this.usernameFieldControlEmail.LostFocusEvent += new EventHandler(this.UsernameFieldControlEmail_LostFocusEvent);
             // 
             // pnlEmptyEmailError
             // 
@@ -210,14 +210,14 @@ namespace FenteRel
             this.label18.Text = "Please enter your email address";
             this.label18.Name = "label18";
             // 
-            // usernameFieldControl2
+            // usernameFieldControlPassword
             // 
-            this.usernameFieldControl2.Caption = "Password";
-            this.usernameFieldControl2.Location = new Point(25, 115);
-            this.usernameFieldControl2.Size = new Size(300, 30);
-            this.usernameFieldControl2.UseSystemPasswordChar = true;
-            this.usernameFieldControl2.Name = "usernameFieldControl2";
-            this.usernameFieldControl2.LostFocusEvent += new EventHandler(this.UsernameFieldControl2_LostFocusEvent);
+            this.usernameFieldControlPassword.Caption = "Password";
+            this.usernameFieldControlPassword.Location = new Point(25, 115);
+            this.usernameFieldControlPassword.Size = new Size(300, 30);
+            this.usernameFieldControlPassword.UseSystemPasswordChar = true;
+            this.usernameFieldControlPassword.Name = "usernameFieldControlPassword";
+            this.usernameFieldControlPassword.LostFocusEvent += new EventHandler(this.UsernameFieldControlPassword_LostFocusEvent);
             // 
             // pnlEmptyPasswordField
             // 
@@ -412,7 +412,7 @@ namespace FenteRel
             this.pnlConnected.Controls.Add(this.lblMachineName);
             this.pnlConnected.Controls.Add(this.lblEmailAddress);
             this.pnlConnected.Controls.Add(this.lblReadyToConnectStatus);
-            this.pnlConnected.Controls.Add(this.label8);
+            this.pnlConnected.Controls.Add(this.lblAccessDescription);
             this.pnlConnected.Controls.Add(this.rbEnableDisableAccess);
             this.pnlConnected.Location = new Point(0, 0);
             this.pnlConnected.Size = new Size(349, 461);
@@ -445,12 +445,12 @@ namespace FenteRel
             this.lblReadyToConnectStatus.TextAlign = ContentAlignment.MiddleLeft;
             this.lblReadyToConnectStatus.Name = "lblReadyToConnectStatus";
             // 
-            // label8
+            // lblAccessDescription
             // 
-            this.label8.Location = new Point(22, 160);
-            this.label8.Size = new Size(305, 40);
-            this.label8.Text = "Your computer is enabled for secure remote access";
-            this.label8.Name = "label8";
+            this.lblAccessDescription.Location = new Point(22, 160);
+            this.lblAccessDescription.Size = new Size(305, 40);
+            this.lblAccessDescription.Text = "Your computer is enabled for secure remote access";
+            this.lblAccessDescription.Name = "lblAccessDescription";
             // 
             // rbEnableDisableAccess
             // 
@@ -523,17 +523,17 @@ namespace FenteRel
             this.lblUpdateStatus.TextAlign = ContentAlignment.MiddleLeft;
             this.lblUpdateStatus.Name = "lblUpdateStatus";
             // 
-            // panel7
+            // pnlUpdateBanner
             // 
-            this.panel7.Controls.Add(this.label4);
-            this.panel7.Controls.Add(this.btnUpdate);
-            this.panel7.Controls.Add(this.btnRemindLater);
-            this.panel7.BackColor = Color.FromArgb(255, 248, 225);
-            this.panel7.Dock = DockStyle.Bottom;
-            this.panel7.Location = new Point(0, 473);
-            this.panel7.Size = new Size(349, 88);
-            this.panel7.Visible = false;
-            this.panel7.Name = "panel7";
+            this.pnlUpdateBanner.Controls.Add(this.label4);
+            this.pnlUpdateBanner.Controls.Add(this.btnUpdate);
+            this.pnlUpdateBanner.Controls.Add(this.btnRemindLater);
+            this.pnlUpdateBanner.BackColor = Color.FromArgb(255, 248, 225);
+            this.pnlUpdateBanner.Dock = DockStyle.Bottom;
+            this.pnlUpdateBanner.Location = new Point(0, 473);
+            this.pnlUpdateBanner.Size = new Size(349, 88);
+            this.pnlUpdateBanner.Visible = false;
+            this.pnlUpdateBanner.Name = "pnlUpdateBanner";
             // 
             // label4
             // 
@@ -605,7 +605,7 @@ namespace FenteRel
             this.tsm_open,
             this.tsmPauseAccess,
             this.logoutToolStripMenuItem1,
-            this.toolStripMenuItem5});
+            this.exitToolStripMenuItem});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             // 
             // tsm_open
@@ -626,11 +626,11 @@ namespace FenteRel
             this.logoutToolStripMenuItem1.Text = "Sign out";
             this.logoutToolStripMenuItem1.Click += new EventHandler(this.LogoutToolStripMenuItem1_Click);
             // 
-            // toolStripMenuItem5
+            // exitToolStripMenuItem
             // 
-            this.toolStripMenuItem5.Name = "toolStripMenuItem5";
-            this.toolStripMenuItem5.Text = "Exit";
-            this.toolStripMenuItem5.Click += new EventHandler(this.ExitToolStripMenuItem_Click);
+            this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+            this.exitToolStripMenuItem.Text = "Exit";
+            this.exitToolStripMenuItem.Click += new EventHandler(this.ExitToolStripMenuItem_Click);
             // 
             // backgroundWorker1
             // 
@@ -646,7 +646,7 @@ namespace FenteRel
             this.Controls.Add(this.pnlHeader);
             this.Controls.Add(this.pnlViewPlaceHolder);
             this.Controls.Add(this.pnlUpgrading);
-            this.Controls.Add(this.panel7);
+            this.Controls.Add(this.pnlUpdateBanner);
             this.Controls.Add(this.pnlTrailExpirationTicker);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.Icon = global::FenteRel_Temp.Properties.Resources.RemoteDesktop;
@@ -669,7 +669,7 @@ namespace FenteRel
             this.pnlConnected.ResumeLayout(false);
             this.pnlGLoading.ResumeLayout(false);
             this.pnlUpgrading.ResumeLayout(false);
-            this.panel7.ResumeLayout(false);
+            this.pnlUpdateBanner.ResumeLayout(false);
             this.pnlTrailExpirationTicker.ResumeLayout(false);
             this.contextMenuStrip1.ResumeLayout(false);
             this.ResumeLayout(false);

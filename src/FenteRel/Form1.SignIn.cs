@@ -432,8 +432,8 @@ namespace FenteRel
 
         private async void BtnLogin_Click(object sender, EventArgs e)
         {
-            pnlEmptyEmailError.Visible = usernameFieldControl1.Value == "";
-            pnlEmptyPasswordField.Visible = usernameFieldControl2.Value == "";
+            pnlEmptyEmailError.Visible = usernameFieldControlEmail.Value == "";
+            pnlEmptyPasswordField.Visible = usernameFieldControlPassword.Value == "";
             if (pnlEmptyPasswordField.Visible)
                 pnlRememberPanel.Location = new Point(pnlRememberPanel.Location.X, pnlEmptyPasswordField.Bottom + 3);
             if (pnlEmptyEmailError.Visible || pnlEmptyPasswordField.Visible)
@@ -441,7 +441,7 @@ namespace FenteRel
 
             UpdateStatus("");
             ShowBusy();
-            await Register(usernameFieldControl1.Value, usernameFieldControl2.Value, _otp);
+            await Register(usernameFieldControlEmail.Value, usernameFieldControlPassword.Value, _otp);
             // A login challenge that does not pass shows its flag and leaves the busy panel up.
             if (!_registered)
                 HideBusy();

@@ -85,7 +85,7 @@ namespace FenteRel
         private ToolStripMenuItem toolStripMenuItem2;
         private ToolStripMenuItem toolStripMenuItem3;
         private ToolStripSeparator toolStripSeparator3;
-        private ToolStripMenuItem toolStripMenuItem5;
+        private ToolStripMenuItem exitToolStripMenuItem;
         private BackgroundWorker backgroundWorker1;
         private ToolStripSeparator toolStripSeparator4;
         private ToolStripMenuItem tsi_checkUpdates;
@@ -118,7 +118,7 @@ namespace FenteRel
         private Button btnUpgradeNow;
         private ImageList imageList3;
         private Label lblLicExpireMsg;
-        private PanelEx panel7;
+        private PanelEx pnlUpdateBanner;
         private Label label4;
         private Label label6;
         private Button btnUpdate;
@@ -133,7 +133,7 @@ namespace FenteRel
         private Label label7;
         private Panel pnlConnected;
         private Label label9;
-        private Label label8;
+        private Label lblAccessDescription;
         private Panel pnlParentPanel;
         private Panel pnlConnectionStatus;
         private Label lblReadyToConnectStatus;
@@ -160,9 +160,9 @@ namespace FenteRel
         private Button btnLogin;
         private Label label14;
         private Label label15;
-        private UsernameFieldControl usernameFieldControl2;
+        private UsernameFieldControl usernameFieldControlPassword;
         private Label label16;
-        private UsernameFieldControl usernameFieldControl1;
+        private UsernameFieldControl usernameFieldControlEmail;
         private Panel pnlViewPlaceHolder;
         private LinkLabel lbCancelRegisterRequest;
         private Label label13;
@@ -506,7 +506,7 @@ namespace FenteRel
                 lblReadyToConnectStatus.Text = "     Ready to Connect";
                 rbEnableDisableAccess.Text = "Disable Remote Access";
                 tsmPauseAccess.Text = "Disable Remote Access";
-                label8.Text = 
+                lblAccessDescription.Text = 
                      "Your computer is enabled for secure remote access";
             }
             else
@@ -522,7 +522,7 @@ namespace FenteRel
                  
                 rbEnableDisableAccess.Text = "Enable Remote Access";
                 tsmPauseAccess.Text = "Enable Remote Access";
-                label8.Text = "Allow remote access to your computer";
+                lblAccessDescription.Text = "Allow remote access to your computer";
 
                  
             }
@@ -546,23 +546,23 @@ namespace FenteRel
             ProcessTrial(e);
         }
 
-        private void UsernameFieldControl1_LostFocusEvent(object sender, EventArgs eventArgs)
+        private void UsernameFieldControlEmail_LostFocusEvent(object sender, EventArgs eventArgs)
         {
             // The error is hidden only once a value is present. Blank input leaves any shown error
             // visible.
-            if (usernameFieldControl1.Value != "")
+            if (usernameFieldControlEmail.Value != "")
                 pnlEmptyEmailError.Visible = false;
         }
 
-        private void UsernameFieldControl2_LostFocusEvent(object sender, EventArgs eventArgs)
+        private void UsernameFieldControlPassword_LostFocusEvent(object sender, EventArgs eventArgs)
         {
-            if (usernameFieldControl2.Value != "")
+            if (usernameFieldControlPassword.Value != "")
             {
                 pnlEmptyPasswordField.Visible = false;
                 // The remember panel is placed 35 pixels below the password field, taking the
                 // space the hidden error panel used.
                 pnlRememberPanel.Location = new Point(pnlRememberPanel.Location.X,
-                    usernameFieldControl2.Location.Y + 35);
+                    usernameFieldControlPassword.Location.Y + 35);
             }
         }
 
@@ -624,8 +624,8 @@ namespace FenteRel
                     {
                         _updateRequired = true;
                         tsm_open.PerformClick();
-                        panel7.Visible = true;
-                        panel7.BringToFront();
+                        pnlUpdateBanner.Visible = true;
+                        pnlUpdateBanner.BringToFront();
                         this.SuspendLayout();
                         // The growth loop below adds 4 × 22 = 88 pixels, so the maximum height is
                         // raised by exactly 88 first. Without that, MaximumSize would clamp each
@@ -678,7 +678,7 @@ namespace FenteRel
                         {
                             // When the limit banner is active, the window keeps its expanded size
                             // and the trial expiration ticker takes the update panel's place.
-                            panel7.Visible = false;
+                            pnlUpdateBanner.Visible = false;
                             pnlTrailExpirationTicker.Visible = true;
                             _trailTickerShown = true;
                         }
@@ -1107,7 +1107,7 @@ namespace FenteRel
         private void BtnRemindLater_Click(object sender, EventArgs e)
         {
             DisplayUpdateBanner(false);
-            panel7.Visible = false;
+            pnlUpdateBanner.Visible = false;
         }
 
         private void BtnPathSettings_Click(object sender, EventArgs e)

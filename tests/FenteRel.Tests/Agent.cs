@@ -258,7 +258,7 @@ namespace FenteRel.Tests
                 // Under Mono, Exit run while a dialog's loop is still on the stack (a click there
                 // may run before that loop sees its dialog closed) ends that loop only.
                 Eventually(() => OnUi(() => !Application.OpenForms.OfType<Form>().Any(f => f.Modal)));
-                Click("toolStripMenuItem5");
+                Click("exitToolStripMenuItem");
             }
             WaitEnded(20000);
             if (_service != null)

@@ -24,8 +24,8 @@ namespace FenteRel.Tests
             using (var agent = new Agent(new[] { "482913" }))
             {
                 Agent.Eventually(() => agent.Visible("pnlLogin"));
-                agent.Type("usernameFieldControl1", "bob@example.com");
-                agent.Type("usernameFieldControl2", "bob-secret");
+                agent.Type("usernameFieldControlEmail", "bob@example.com");
+                agent.Type("usernameFieldControlPassword", "bob-secret");
                 agent.Click("btnLogin");
                 Agent.Eventually(() => agent.Visible("pnlConnectionStatus"));
                 AssertRegisteredAs("bob@example.com");
@@ -46,8 +46,8 @@ namespace FenteRel.Tests
                 Assert.True(agent.Visible("pnlEmptyEmailError"));
                 Assert.True(agent.Visible("pnlEmptyPasswordField"));
 
-                agent.Type("usernameFieldControl1", "ann@example.com");
-                agent.Type("usernameFieldControl2", "wrong");
+                agent.Type("usernameFieldControlEmail", "ann@example.com");
+                agent.Type("usernameFieldControlPassword", "wrong");
                 agent.Click("btnLogin");
                 Agent.Eventually(() => agent.Visible("pnlLoginFailed"));
                 Assert.Equal("Invalid email or password", agent.Text("lblLoginFailedError"));
@@ -132,12 +132,12 @@ namespace FenteRel.Tests
                 agent.OnUi(() =>
                 {
                     Clipboard.SetText("  bob@example.com \n");
-                    Control textBox = agent.Get<UsernameFieldControl>("usernameFieldControl1").Controls.OfType<TextBox>().Single();
+                    Control textBox = agent.Get<UsernameFieldControl>("usernameFieldControlEmail").Controls.OfType<TextBox>().Single();
                     Message paste = Message.Create(textBox.Handle, 0x0302, IntPtr.Zero, IntPtr.Zero);
                     typeof(TextBox).Assembly.GetType("System.Windows.Forms.Control").GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(textBox, new object[] { paste });
                 });
-                Assert.Equal("bob@example.com", agent.OnUi(() => agent.Get<UsernameFieldControl>("usernameFieldControl1").Value));
+                Assert.Equal("bob@example.com", agent.OnUi(() => agent.Get<UsernameFieldControl>("usernameFieldControlEmail").Value));
             }
         }
     }

@@ -81,7 +81,7 @@ namespace FenteRel.Tests
                 Assert.False(agent.OnUi(() => agent.Form.Visible || agent.Form.IsDisposed));
                 agent.Click("tsm_open");
                 Assert.True(agent.OnUi(() => agent.Form.Visible));
-                agent.Click("toolStripMenuItem5");
+                agent.Click("exitToolStripMenuItem");
                 Assert.True(agent.WaitEnded(10000));
             }
         }
@@ -91,7 +91,7 @@ namespace FenteRel.Tests
         {
             using (var agent = new Agent(new string[0], false, "9.0.0"))
             {
-                Agent.Eventually(() => agent.Visible("panel7"));
+                Agent.Eventually(() => agent.Visible("pnlUpdateBanner"));
                 // The banner slides in over 400 ms, pumping messages as it goes.
                 Thread.Sleep(1000);
             }
@@ -99,7 +99,7 @@ namespace FenteRel.Tests
             {
                 Agent.Eventually(() => agent.Text("lblUpdateStatus") == "RemoteDesktop Agent is up to date");
                 Agent.Eventually(() => !agent.Visible("pnlUpgrading"));
-                Assert.False(agent.Visible("panel7"));
+                Assert.False(agent.Visible("pnlUpdateBanner"));
                 Assert.True(agent.Visible("pnlLogin"));
             }
         }

@@ -15,7 +15,7 @@ namespace FenteRel.Tests
         private static Agent WithBanner()
         {
             var agent = new Agent(new string[0], false, "9.0.0");
-            Agent.Eventually(() => agent.Visible("panel7"));
+            Agent.Eventually(() => agent.Visible("pnlUpdateBanner"));
             // The banner slides in over 400 ms, pumping messages as it goes.
             Thread.Sleep(1000);
             return agent;
@@ -27,7 +27,7 @@ namespace FenteRel.Tests
             using (Agent agent = WithBanner())
             {
                 agent.Click("btnRemindLater");
-                Assert.False(agent.Visible("panel7"));
+                Assert.False(agent.Visible("pnlUpdateBanner"));
                 Assert.Equal(new System.Drawing.Size(365, 600), agent.OnUi(() => agent.Form.MaximumSize));
                 Assert.True(agent.Visible("pnlLogin"));
             }
