@@ -28,7 +28,7 @@ namespace BraveRen
         private Button btnConfirmAction;
         private Panel panel17;
         private Panel panel18;
-        private Button btnRemoveComputerX;
+        private Button btnClose;
         private PictureBox pictureBox15;
         private Label lblActionTitle;
 
@@ -69,7 +69,7 @@ namespace BraveRen
         /// Releasing mouse capture and sending a caption hit to the window makes Windows drag the
         /// borderless form. The header panel, icon and title are wired here to act as a title bar.
         /// </summary>
-        private void Form1_MouseDown(object sender, MouseEventArgs e)
+        private void PromptForm_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -94,7 +94,7 @@ namespace BraveRen
             this.lblConfirmationMsg = new Label();
             this.panel17 = new Panel();
             this.panel18 = new Panel();
-            this.btnRemoveComputerX = new Button();
+            this.btnClose = new Button();
             this.pictureBox15 = new PictureBox();
             this.lblActionTitle = new Label();
             this.btnCancelAction = new Button();
@@ -154,7 +154,7 @@ namespace BraveRen
             // panel18
             // 
             this.panel18.BackColor = Color.FromArgb(0, 113, 188);
-            this.panel18.Controls.Add(this.btnRemoveComputerX);
+            this.panel18.Controls.Add(this.btnClose);
             this.panel18.Controls.Add(this.pictureBox15);
             this.panel18.Controls.Add(this.lblActionTitle);
             this.panel18.Dock = DockStyle.Fill;
@@ -162,24 +162,24 @@ namespace BraveRen
             this.panel18.Name = "panel18";
             this.panel18.Size = new Size(324, 34);
             this.panel18.TabIndex = 4;
-            this.panel18.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.panel18.MouseDown += new MouseEventHandler(this.PromptForm_MouseDown);
             // 
-            // btnRemoveComputerX
+            // btnClose
             // 
-            this.btnRemoveComputerX.BackColor = Color.FromArgb(0, 113, 188);
-            this.btnRemoveComputerX.FlatAppearance.BorderSize = 0;
-            this.btnRemoveComputerX.FlatAppearance.MouseDownBackColor = Color.FromArgb(255, 192, 192);
-            this.btnRemoveComputerX.FlatAppearance.MouseOverBackColor = Color.FromArgb(232, 17, 35);
-            this.btnRemoveComputerX.FlatStyle = FlatStyle.Flat;
-            this.btnRemoveComputerX.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.btnRemoveComputerX.ForeColor = Color.White;
-            this.btnRemoveComputerX.Location = new Point(259, -2);
-            this.btnRemoveComputerX.Name = "btnRemoveComputerX";
-            this.btnRemoveComputerX.Size = new Size(34, 37);
-            this.btnRemoveComputerX.TabIndex = 12;
-            this.btnRemoveComputerX.Text = "X";
-            this.btnRemoveComputerX.UseVisualStyleBackColor = false;
-            this.btnRemoveComputerX.Click += new EventHandler(this.btnCancelAction_Click);
+            this.btnClose.BackColor = Color.FromArgb(0, 113, 188);
+            this.btnClose.FlatAppearance.BorderSize = 0;
+            this.btnClose.FlatAppearance.MouseDownBackColor = Color.FromArgb(255, 192, 192);
+            this.btnClose.FlatAppearance.MouseOverBackColor = Color.FromArgb(232, 17, 35);
+            this.btnClose.FlatStyle = FlatStyle.Flat;
+            this.btnClose.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.btnClose.ForeColor = Color.White;
+            this.btnClose.Location = new Point(259, -2);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new Size(34, 37);
+            this.btnClose.TabIndex = 12;
+            this.btnClose.Text = "X";
+            this.btnClose.UseVisualStyleBackColor = false;
+            this.btnClose.Click += new EventHandler(this.btnCancelAction_Click);
             // 
             // pictureBox15
             // 
@@ -190,7 +190,7 @@ namespace BraveRen
             this.pictureBox15.SizeMode = PictureBoxSizeMode.Zoom;
             this.pictureBox15.TabIndex = 11;
             this.pictureBox15.TabStop = false;
-            this.pictureBox15.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.pictureBox15.MouseDown += new MouseEventHandler(this.PromptForm_MouseDown);
             // 
             // lblActionTitle
             // 
@@ -203,7 +203,7 @@ namespace BraveRen
             this.lblActionTitle.Size = new Size(176, 32);
             this.lblActionTitle.TabIndex = 10;
             this.lblActionTitle.Text = "Remove Computer";
-            this.lblActionTitle.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.lblActionTitle.MouseDown += new MouseEventHandler(this.PromptForm_MouseDown);
             // 
             // btnCancelAction
             // 

@@ -23,12 +23,12 @@ namespace BraveRen
         private System.ComponentModel.IContainer components = null;
         private Panel pnlConfirmationDialogue;
         private Panel panel14;
-        private Label lblRemoveComputerConfirmationMsg;
+        private Label lblConfirmationMsg;
         private Button btnCancelAction;
         private Button btnConfirmAction;
         private Panel panel17;
         private Panel panel18;
-        private Button btnRemoveComputerX;
+        private Button btnClose;
         private PictureBox pictureBox4;
         private Timer timer1;
         private Label lblActionTitle;
@@ -82,7 +82,7 @@ namespace BraveRen
         /// <summary>
         /// Lets the header panel, icon and title drag the borderless form like a caption bar.
         /// </summary>
-        private void Form1_MouseDown(object sender, MouseEventArgs e)
+        private void RestartPrompt_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -106,14 +106,14 @@ namespace BraveRen
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RestartPrompt));
             this.pnlConfirmationDialogue = new Panel();
             this.panel14 = new Panel();
-            this.lblRemoveComputerConfirmationMsg = new Label();
+            this.lblConfirmationMsg = new Label();
             this.btnCancelAction = new Button();
             this.btnConfirmAction = new Button();
             this.panel17 = new Panel();
             this.panel18 = new Panel();
             this.lblActionTitle = new Label();
             this.pictureBox4 = new PictureBox();
-            this.btnRemoveComputerX = new Button();
+            this.btnClose = new Button();
             this.timer1 = new Timer(this.components);
             this.pnlConfirmationDialogue.SuspendLayout();
             this.panel14.SuspendLayout();
@@ -136,7 +136,7 @@ namespace BraveRen
             // panel14
             // 
             this.panel14.BackColor = Color.White;
-            this.panel14.Controls.Add(this.lblRemoveComputerConfirmationMsg);
+            this.panel14.Controls.Add(this.lblConfirmationMsg);
             this.panel14.Controls.Add(this.btnCancelAction);
             this.panel14.Controls.Add(this.btnConfirmAction);
             this.panel14.Controls.Add(this.panel17);
@@ -149,16 +149,16 @@ namespace BraveRen
             this.panel14.Size = new Size(473, 168);
             this.panel14.TabIndex = 9;
             // 
-            // lblRemoveComputerConfirmationMsg
+            // lblConfirmationMsg
             // 
-            this.lblRemoveComputerConfirmationMsg.AutoEllipsis = true;
-            this.lblRemoveComputerConfirmationMsg.Font = new Font("Segoe UI", 14F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-            this.lblRemoveComputerConfirmationMsg.ForeColor = Color.FromArgb(64, 64, 64);
-            this.lblRemoveComputerConfirmationMsg.Location = new Point(9, 63);
-            this.lblRemoveComputerConfirmationMsg.Name = "lblRemoveComputerConfirmationMsg";
-            this.lblRemoveComputerConfirmationMsg.Size = new Size(454, 53);
-            this.lblRemoveComputerConfirmationMsg.TabIndex = 7;
-            this.lblRemoveComputerConfirmationMsg.Text = "The ongoing session(s) will end and this computer will restart. Do you wante to proceed?";
+            this.lblConfirmationMsg.AutoEllipsis = true;
+            this.lblConfirmationMsg.Font = new Font("Segoe UI", 14F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+            this.lblConfirmationMsg.ForeColor = Color.FromArgb(64, 64, 64);
+            this.lblConfirmationMsg.Location = new Point(9, 63);
+            this.lblConfirmationMsg.Name = "lblConfirmationMsg";
+            this.lblConfirmationMsg.Size = new Size(454, 53);
+            this.lblConfirmationMsg.TabIndex = 7;
+            this.lblConfirmationMsg.Text = "The ongoing session(s) will end and this computer will restart. Do you wante to proceed?";
             // 
             // btnCancelAction
             // 
@@ -206,14 +206,14 @@ namespace BraveRen
             this.panel18.BackColor = Color.FromArgb(0, 113, 188);
             this.panel18.Controls.Add(this.lblActionTitle);
             this.panel18.Controls.Add(this.pictureBox4);
-            this.panel18.Controls.Add(this.btnRemoveComputerX);
+            this.panel18.Controls.Add(this.btnClose);
             this.panel18.Dock = DockStyle.Fill;
             this.panel18.ForeColor = Color.White;
             this.panel18.Location = new Point(1, 1);
             this.panel18.Name = "panel18";
             this.panel18.Size = new Size(472, 35);
             this.panel18.TabIndex = 4;
-            this.panel18.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.panel18.MouseDown += new MouseEventHandler(this.RestartPrompt_MouseDown);
             // 
             // lblActionTitle
             // 
@@ -226,7 +226,7 @@ namespace BraveRen
             this.lblActionTitle.Size = new Size(176, 32);
             this.lblActionTitle.TabIndex = 14;
             this.lblActionTitle.Text = "Restart Computer";
-            this.lblActionTitle.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.lblActionTitle.MouseDown += new MouseEventHandler(this.RestartPrompt_MouseDown);
             // 
             // pictureBox4
             // 
@@ -238,24 +238,24 @@ namespace BraveRen
             this.pictureBox4.SizeMode = PictureBoxSizeMode.AutoSize;
             this.pictureBox4.TabIndex = 13;
             this.pictureBox4.TabStop = false;
-            this.pictureBox4.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
+            this.pictureBox4.MouseDown += new MouseEventHandler(this.RestartPrompt_MouseDown);
             // 
-            // btnRemoveComputerX
+            // btnClose
             // 
-            this.btnRemoveComputerX.BackColor = Color.FromArgb(0, 113, 188);
-            this.btnRemoveComputerX.FlatAppearance.BorderSize = 0;
-            this.btnRemoveComputerX.FlatAppearance.MouseDownBackColor = Color.FromArgb(255, 192, 192);
-            this.btnRemoveComputerX.FlatAppearance.MouseOverBackColor = Color.FromArgb(232, 17, 35);
-            this.btnRemoveComputerX.FlatStyle = FlatStyle.Flat;
-            this.btnRemoveComputerX.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-            this.btnRemoveComputerX.ForeColor = Color.White;
-            this.btnRemoveComputerX.Location = new Point(435, 0);
-            this.btnRemoveComputerX.Name = "btnRemoveComputerX";
-            this.btnRemoveComputerX.Size = new Size(38, 35);
-            this.btnRemoveComputerX.TabIndex = 12;
-            this.btnRemoveComputerX.Text = "X";
-            this.btnRemoveComputerX.UseVisualStyleBackColor = false;
-            this.btnRemoveComputerX.Visible = false;
+            this.btnClose.BackColor = Color.FromArgb(0, 113, 188);
+            this.btnClose.FlatAppearance.BorderSize = 0;
+            this.btnClose.FlatAppearance.MouseDownBackColor = Color.FromArgb(255, 192, 192);
+            this.btnClose.FlatAppearance.MouseOverBackColor = Color.FromArgb(232, 17, 35);
+            this.btnClose.FlatStyle = FlatStyle.Flat;
+            this.btnClose.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.btnClose.ForeColor = Color.White;
+            this.btnClose.Location = new Point(435, 0);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new Size(38, 35);
+            this.btnClose.TabIndex = 12;
+            this.btnClose.Text = "X";
+            this.btnClose.UseVisualStyleBackColor = false;
+            this.btnClose.Visible = false;
             // 
             // timer1
             // 
