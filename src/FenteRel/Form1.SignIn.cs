@@ -55,9 +55,8 @@ namespace FenteRel
 
             try
             {
-                HttpStatusCode statusCode = new HttpStatusCode();
                 string respCookies, flag;
-                if (!_apiHelper.LoginChallenge(out statusCode, out respCookies, out flag))
+                if (!_apiHelper.LoginChallenge(out _, out respCookies, out flag))
                 {
                     pnlLoginFailed.Visible = true;
                     lblLoginFailedError.Text = flag;
@@ -79,7 +78,7 @@ namespace FenteRel
                 // failure branch.
                 if (result != null && result.resp_code == 200)
                 {
-                    Log.Error("RegisterWithGoogle|succeeded|" + result?.ToString());
+                    Log.Error("RegisterWithGoogle|succeeded|" + result);
                     // The licence is applied before the token is stored. When lic_info is missing,
                     // On_trial falls back to "0".
                     ProcessTrial(new LicInfoEventArgs { Lic_Exp = result?.lic_info?.lic_exp, On_trial = result?.lic_info?.on_trial.ToString() ?? "0" });
@@ -116,7 +115,7 @@ namespace FenteRel
                 }
                 else
                 {
-                    Log.Error("RegisterWithGoogle|failed|" + result?.ToString());
+                    Log.Error("RegisterWithGoogle|failed|" + result);
                     // On failure the stored token, user and email are cleared and "isr" becomes
                     // "0", so a later start does not reuse an old registration. "agn" and "es_dns"
                     // are kept.
@@ -171,11 +170,10 @@ namespace FenteRel
 
             try
             {
-                HttpStatusCode statusCode = new HttpStatusCode();
                 string respCookies, flag;
                 // The login challenge must pass first. Its cookies go with the registration
                 // request. When it fails, the flag text is shown and nothing stored is changed.
-                if (!_apiHelper.LoginChallenge(out statusCode, out respCookies, out flag))
+                if (!_apiHelper.LoginChallenge(out _, out respCookies, out flag))
                 {
                     Log.Info("Register|Failed|" + flag);
                     pnlLoginFailed.Visible = true;
@@ -189,7 +187,7 @@ namespace FenteRel
 
                 if (result != null && result.resp_code == 200)
                 {
-                    Log.Info("Register|succeed|" + result?.ToString());
+                    Log.Info("Register|succeed|" + result);
                     ProcessTrial(new LicInfoEventArgs { Lic_Exp = result?.lic_info?.lic_exp, On_trial = result?.lic_info?.on_trial.ToString() ?? "0" });
                     _agt = result.ag_token;
                     _userName = result.user_id ?? result.username;
@@ -216,7 +214,7 @@ namespace FenteRel
                 }
                 else
                 {
-                    Log.Info("Register|failed|" + result?.ToString());
+                    Log.Info("Register|failed|" + result);
                     _key.SetValue("agt", "");
                     _key.SetValue("agun", "");
                     _key.SetValue("email", "");
@@ -270,7 +268,7 @@ namespace FenteRel
 
                 if (result != null && result.resp_code == 200)
                 {
-                    Log.Info("RegisterWithApple|succeed|" + result?.ToString());
+                    Log.Info("RegisterWithApple|succeed|" + result);
                     ProcessTrial(new LicInfoEventArgs { Lic_Exp = result?.lic_info?.lic_exp, On_trial = result?.lic_info?.on_trial.ToString() ?? "0" });
                     _agt = result.ag_token;
                     _userName = result.user_id ?? result.username;
@@ -287,7 +285,7 @@ namespace FenteRel
                     {
                         SetDisplay(ViewType.Connecting);
                         ShowBusy();
-                        backgroundWorker1.RunWorkerAsync(); ;
+                        backgroundWorker1.RunWorkerAsync();
                     }
                     else
                     {
@@ -296,7 +294,7 @@ namespace FenteRel
                 }
                 else
                 {
-                    Log.Info("RegisterWithApple|failed|" + result?.ToString());
+                    Log.Info("RegisterWithApple|failed|" + result);
                     _key.SetValue("agt", "");
                     _key.SetValue("agun", "");
                     _key.SetValue("email", "");
@@ -359,7 +357,7 @@ namespace FenteRel
 
                 if (result != null && result.resp_code == 200)
                 {
-                    Log.Info("WebServer_SSO_Request_Received_Event|succeed|" + result?.ToString());
+                    Log.Info("WebServer_SSO_Request_Received_Event|succeed|" + result);
                     ProcessTrial(new LicInfoEventArgs { Lic_Exp = result?.lic_info?.lic_exp, On_trial = result?.lic_info?.on_trial.ToString() ?? "0" });
                     _agt = result.ag_token;
                     _userName = result.user_id ?? result.username;
@@ -386,7 +384,7 @@ namespace FenteRel
                 }
                 else
                 {
-                    Log.Info("WebServer_SSO_Request_Received_Event|failed|" + result?.ToString());
+                    Log.Info("WebServer_SSO_Request_Received_Event|failed|" + result);
                     _key.SetValue("agt", "");
                     _key.SetValue("agun", "");
                     _key.SetValue("email", "");

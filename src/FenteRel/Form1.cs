@@ -316,7 +316,6 @@ namespace FenteRel
             lblMachineName.Text = "";
             Log.Info("EnableAccess:" + _accessEnabled);
 
-            string version;
             try
             {
                 // The " minimized" argument is stored with the path, so the autostart launch at
@@ -328,9 +327,8 @@ namespace FenteRel
                 Log.Error(ex);
             }
 
-            version = "v" + PersonalCloudContoller_Standard.VersionInfo.Ver;
             // The version label is left empty unless VersionInfo.Display is set.
-            lblVer.Text = PersonalCloudContoller_Standard.VersionInfo.Display ? version : "";
+            lblVer.Text = PersonalCloudContoller_Standard.VersionInfo.Display ? "v" + PersonalCloudContoller_Standard.VersionInfo.Ver : "";
             TopMost = true;
             Log.Info("IsRegistered:" + _registered);
             // The flag is written back as "0" immediately, so only the very first launch on this
@@ -570,7 +568,7 @@ namespace FenteRel
 
         private void _autoUpdater_NoUpdateAvailable(object sender, EventArgs e)
         {
-            Log.Info(("AU|NoUpdateAvailable"));
+            Log.Info("AU|NoUpdateAvailable");
             UpdateUpgradingStatus(true, "noupdate");
             // The "up to date" state stays visible for 1.5 s before it is hidden. The sleep runs
             // on whatever thread raised the event.
@@ -585,13 +583,13 @@ namespace FenteRel
 
         private void _autoUpdater_CheckingUpdate(object sender, EventArgs e)
         {
-            Log.Info(("AU|CheckingUpdate"));
+            Log.Info("AU|CheckingUpdate");
             UpdateUpgradingStatus(true, "checking");
         }
 
         private void _autoUpdater_UpgradePrompt(object sender, EventArgs e)
         {
-            Log.Info(("AU|UpdatePrompt"));
+            Log.Info("AU|UpdatePrompt");
             UpdateUpgradingStatus(false, "");
             DisplayUpdateBanner(true);
         }
@@ -718,14 +716,14 @@ namespace FenteRel
 
         private void _autoUpdater_UpgradeStarted(object sender, EventArgs e)
         {
-            Log.Info(("AU|UpgradeStarted"));
+            Log.Info("AU|UpgradeStarted");
 
             UpdateUpgradingStatus(true, "");
         }
 
         private void UpdateUpgradingStatus(bool status, string eventString)
         {
-            Log.Info(("AU|UpdateUpgradingStatus|")+eventString);
+            Log.Info("AU|UpdateUpgradingStatus|" + eventString);
             if (this.InvokeRequired)
             {
                 // BeginInvoke does not block the caller, so an updater thread can continue. Calls
@@ -767,20 +765,20 @@ namespace FenteRel
 
         private void _autoUpdater_UpgradeCancelled(object sender, EventArgs e)
         {
-            Log.Info(("AU|UpgradeCancelled"));
+            Log.Info("AU|UpgradeCancelled");
             UpdateUpgradingStatus(false, "");
         }
 
         #endregion
         private void _autoUpdater_DownloadCompleted(object sender, EventArgs e)
         {
-            Log.Info(("AU|DownloadCompleted"));
+            Log.Info("AU|DownloadCompleted");
             UpdateUpgradingStatus(false, "");
         }
 
         private void _autoUpdater_ClosingApplication(object sender, CloseApplicationEventHandlerArgs args)
         {
-            Log.Info(("AU|ClosingApplication"));
+            Log.Info("AU|ClosingApplication");
             if (this.InvokeRequired)
                 this.Invoke(new UpdateUIDelegate(AutoUpdater_ApplicationExitEvent));
             else
@@ -822,7 +820,7 @@ namespace FenteRel
 
         private void AutoUpdater_ApplicationExitEvent()
         {
-            Log.Info(("AU|ApplicationExitEvent"));
+            Log.Info("AU|ApplicationExitEvent");
             // The flag is set before anything is stopped, so a FailedToStart callback raised
             // during shutdown does not show the retry prompt.
             _exitRequested = true;
